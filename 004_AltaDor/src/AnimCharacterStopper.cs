@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AnimCharacterStopper : MonoBehaviour {
+
+	public void ReturnToIdle () 
+	{
+		gameObject.GetComponentInChildren<Animator>().Play("idle");
+	}
+
+}
