@@ -5,6 +5,8 @@ namespace PuppyBackend
     public static class TcpClientSingleton
     {
         private static TcpClient _instance = null;
+        private static readonly string Host = System.Environment.GetEnvironmentVariable("ALTADOR_TCP_HOST") ?? "203.0.113.10";
+        private static readonly int Port = int.Parse(System.Environment.GetEnvironmentVariable("ALTADOR_TCP_PORT") ?? "23000");
 
         public static TcpClient Client
         {
@@ -12,10 +14,10 @@ namespace PuppyBackend
             {
                 if (_instance == null)
                 {
-                    _instance = new TcpClient("203.0.113.10", 23000);
+                    _instance = new TcpClient(Host, Port);
                     if(!_instance.Connected)
                     {
-                        _instance.Connect("203.0.113.10", 23000);
+                        _instance.Connect(Host, Port);
                     }
                 }
                 else
@@ -26,7 +28,7 @@ namespace PuppyBackend
                     }
                     else
                     {
-                        _instance.Connect("203.0.113.10", 23000);
+                        _instance.Connect(Host, Port);
                     }
                 }
                 return _instance;

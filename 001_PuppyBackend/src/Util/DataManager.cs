@@ -67,7 +67,7 @@ namespace PuppyBackend.Util
                 stream.Position = 0;
 
                 object result = null;
-                if(serverResponse.ToCharArray()[0] != '<')
+                if(!serverResponse.StartsWith("<"))
                 {
                     Debug.LogError("Repsonse is not an XML");
                     onCompleteError("fail");

@@ -1,0 +1,273 @@
+// Stand-in for Unity's built-in components (Camera, Animator, renderers, 2D colliders and physics, audio,
+// text meshes) and assets (Sprite, Texture2D, Material, ScriptableObject). Nothing is drawn; each keeps the
+// values the game sets and reads.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public partial class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject { return Activator.CreateInstance<T>(); }
+    }
+
+    /// <summary>An orthographic camera: the screen's height spans 2 * orthographicSize world units.</summary>
+    public partial class Camera : Behaviour
+    {
+        public float orthographicSize = 5;
+        public bool orthographic = true;
+        public float fieldOfView = 60;
+        public float depth;
+        public Color backgroundColor;
+        public Rect rect = new Rect(0, 0, 1, 1);
+        public int cullingMask = -1;
+
+        public static Camera main
+        {
+            get
+            {
+                return (Camera)FindObjectsOfType(typeof(Camera)).Cast<Camera>()
+                    .FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
+            }
+        }
+
+        float UnitsPerPixel { get { return 2 * orthographicSize / Screen.height; } }
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * UnitsPerPixel, c.y + (p.y - Screen.height / 2f) * UnitsPerPixel, c.z + p.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3((p.x - c.x) / UnitsPerPixel + Screen.width / 2f, (p.y - c.y) / UnitsPerPixel + Screen.height / 2f, p.z - c.z);
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
+        public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
+        public Vector3 WorldToViewportPoint(Vector3 p) { return ScreenToViewportPoint(WorldToScreenPoint(p)); }
+        public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(p), Vector3.forward); }
+    }
+
+    public partial struct Ray
+    {
+        public Vector3 origin, direction;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+    }
+
+    public partial struct AnimatorStateInfo
+    {
+        internal string stateName;
+        public float length { get; internal set; }
+        public float normalizedTime { get; internal set; }
+        public bool IsName(string name) { return stateName == name || stateName.EndsWith("." + name); }
+    }
+
+    /// <summary>Plays named states: each lasts the length set in clipLengths (default 1 s).</summary>
+    public partial class Animator : Behaviour
+    {
+        public readonly Dictionary<string, float> clipLengths = new Dictionary<string, float>();
+        public float defaultLength = 1;
+        public float speed = 1;
+        public string currentState = "";
+        float startedAt;
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        /// <summary>Every state played and trigger set, in order (the host shows them).</summary>
+        public readonly List<string> history = new List<string>();
+
+        public void Play(string state) { Play(state, -1, 0); }
+        public void Play(string state, int layer) { Play(state, layer, 0); }
+        public void Play(string state, int layer, float normalizedTime)
+        {
+            currentState = state;
+            startedAt = Time.time;
+            history.Add(state);
+        }
+        public void CrossFade(string state, float duration) { Play(state); }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+        {
+            float length;
+            if (!clipLengths.TryGetValue(currentState, out length)) length = defaultLength;
+            float elapsed = (Time.time - startedAt) * speed;
+            return new AnimatorStateInfo { stateName = currentState, length = length, normalizedTime = length > 0 ? elapsed / length : 1 };
+        }
+
+        public void SetTrigger(string name) { parameters[name] = true; history.Add(name); }
+        public void ResetTrigger(string name) { parameters.Remove(name); }
+        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
+        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
+        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0; }
+    }
+
+    public partial class Texture : Object
+    {
+        public int width, height;
+    }
+
+    public partial class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public partial class Sprite : Object
+    {
+        public Texture2D texture;
+        public Rect rect;
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name };
+        }
+    }
+
+    public partial class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public partial class Material : Object
+    {
+        public Color color = Color.white;
+        public Texture mainTexture;
+        public Shader shader;
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
+        public void SetColor(string name, Color value) { color = value; }
+        public Color GetColor(string name) { return color; }
+    }
+
+    public partial struct Bounds
+    {
+        public Vector3 center, size;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+        public Vector3 extents { get { return size / 2; } }
+        public Vector3 min { get { return center - extents; } }
+        public Vector3 max { get { return center + extents; } }
+        public bool Contains(Vector3 p)
+        {
+            return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y;
+        }
+    }
+
+    public partial class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material material = new Material((Shader)null);
+        public Material sharedMaterial;
+        public string sortingLayerName = "Default";
+        public int sortingOrder;
+        public int sortingLayerID;
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+    }
+
+    public partial class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX, flipY;
+    }
+
+    public partial class MeshRenderer : Renderer { }
+
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    public partial class TextMesh : Component
+    {
+        public string text = "";
+        public Color color = Color.white;
+        public int fontSize;
+        public TextAnchor anchor;
+    }
+
+    public partial class GUIText : Behaviour
+    {
+        public string text = "";
+        public Color color = Color.white;
+    }
+
+    public partial class AudioClip : Object
+    {
+        public float length;
+    }
+
+    public partial class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1;
+        public float pitch = 1;
+        public bool mute, loop, playOnAwake = true;
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void PlayOneShot(AudioClip clip) { }
+    }
+
+    public partial class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float gravityScale = 1;
+        public bool isKinematic;
+        public void AddForce(Vector2 force) { velocity += force; }
+    }
+
+    /// <summary>A 2D collider's bounds are its size (or radius) around its object's position.</summary>
+    public abstract partial class Collider2D : Behaviour
+    {
+        public Vector2 offset;
+        public bool isTrigger;
+        internal abstract Vector2 Extents { get; }
+        public Bounds bounds
+        {
+            get
+            {
+                Vector3 scale = transform.lossyScale;
+                Vector2 e = Extents;
+                return new Bounds(transform.position + (Vector3)offset, new Vector3(2 * e.x * Mathf.Abs(scale.x), 2 * e.y * Mathf.Abs(scale.y), 0));
+            }
+        }
+        public bool OverlapPoint(Vector2 point) { return enabled && gameObject.activeInHierarchy && bounds.Contains(point); }
+    }
+
+    public partial class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        internal override Vector2 Extents { get { return size / 2; } }
+    }
+
+    public partial class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+        internal override Vector2 Extents { get { return new Vector2(radius, radius); } }
+    }
+
+    public partial struct RaycastHit2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Vector2 point { get; internal set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+    }
+
+    /// <summary>Rays hit the colliders whose bounds hold their origin (a tap on a 2D scene).</summary>
+    public static partial class Physics2D
+    {
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, Mathf.Infinity); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
+        {
+            return new RaycastHit2D { collider = OverlapPoint(origin), point = origin };
+        }
+        public static Collider2D OverlapPoint(Vector2 point)
+        {
+            return Object.FindObjectsOfType<Collider2D>().Where(c => c.OverlapPoint(point))
+                .OrderBy(c => c.transform.position.z).FirstOrDefault();
+        }
+    }
+}

@@ -1,0 +1,364 @@
+// Stand-in for Unity's Object, GameObject, Component, Transform and Behaviour: a small object hierarchy with
+// names, paths, active state and components (the engine is not available here).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum HideFlags { None = 0, HideAndDontSave = 61 }
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+    public partial class Object
+    {
+        string objectName;
+        internal bool destroyed;
+        internal bool destroyQueued;
+        public HideFlags hideFlags;
+
+        public virtual string name
+        {
+            get { return objectName; }
+            set { objectName = value; }
+        }
+
+        public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
+
+        static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+        public static implicit operator bool(Object o) { return !IsNull(o); }
+        public static bool operator ==(Object a, Object b)
+        {
+            if (IsNull(a) || IsNull(b)) return IsNull(a) && IsNull(b);
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
+        public override int GetHashCode() { return GetInstanceID(); }
+        public override string ToString() { return name + " (" + GetType().Name + ")"; }
+
+        public static void Destroy(Object obj) { Destroy(obj, 0); }
+        public static void Destroy(Object obj, float delay)
+        {
+            if (IsNull(obj)) return;
+            EngineLoop.QueueDestroy(obj, delay);
+        }
+        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineLoop.DestroyNow(obj); }
+        public static void DestroyImmediate(Object obj, bool allowAssets) { DestroyImmediate(obj); }
+
+        public static void DontDestroyOnLoad(Object obj)
+        {
+            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+        }
+
+        public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            Object o = Cloner.Clone(original, null);
+            Transform t = o is GameObject ? ((GameObject)o).transform : ((Component)o).transform;
+            t.position = position;
+            t.rotation = rotation;
+            return o;
+        }
+        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Instantiate((Object)original, position, rotation);
+        }
+
+        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var found = new List<Object>();
+            foreach (GameObject go in EngineLoop.AllObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) found.Add(go);
+                foreach (Component c in go.components)
+                {
+                    if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
+                }
+            }
+            return found.ToArray();
+        }
+    }
+
+    public partial class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool keepOnLoad;
+        internal bool isAsset;
+        bool activeSelfValue = true;
+        Transform transformValue;
+        public string tag = "Untagged";
+        public int layer;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name)
+        {
+            this.name = name;
+            isAsset = EngineLoop.buildingAssets > 0;
+            transformValue = new Transform();
+            transformValue.Attach(this);
+            components.Add(transformValue);
+            if (!isAsset) EngineLoop.roots.Add(this);
+        }
+        public GameObject(string name, params Type[] types) : this(name)
+        {
+            foreach (Type t in types) AddComponent(t);
+        }
+
+        public Transform transform { get { return transformValue; } }
+        public GameObject gameObject { get { return this; } }
+        public bool activeSelf { get { return activeSelfValue; } }
+        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (isAsset || destroyed) return false;
+                for (Transform t = transform; t != null; t = t.parent)
+                {
+                    if (!t.gameObject.activeSelfValue) return false;
+                }
+                return true;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (activeSelfValue == value) return;
+            bool was = activeInHierarchy;
+            activeSelfValue = value;
+            bool now = activeInHierarchy;
+            if (was != now) EngineLoop.ActiveChanged(this, now);
+        }
+
+        public bool CompareTag(string t) { return tag == t; }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(Type type)
+        {
+            Component c = (Component)Activator.CreateInstance(type);
+            c.Attach(this);
+            components.Add(c);
+            EngineLoop.ComponentAdded(c);
+            return c;
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
+        public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed); }
+        public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
+        public Component[] GetComponents(Type type) { return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
+
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+        }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            var found = new List<Component>();
+            Collect(transform, type, includeInactive, found);
+            return found.ToArray();
+        }
+        static void Collect(Transform t, Type type, bool includeInactive, List<Component> found)
+        {
+            if (!includeInactive && !t.gameObject.activeInHierarchy && !t.gameObject.isAsset) return;
+            found.AddRange(t.gameObject.GetComponents(type));
+            foreach (Transform child in t.children.ToArray()) Collect(child, type, includeInactive, found);
+        }
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                T c = t.gameObject.GetComponent<T>();
+                if (c != null && !c.Equals(null)) return c;
+            }
+            return default(T);
+        }
+
+        public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
+        public void SendMessage(string method, object value, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (Component c in components.ToArray())
+            {
+                if (c is MonoBehaviour && !c.destroyed) received |= ((MonoBehaviour)c).CallByName(method, value);
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + method + " has no receiver!");
+            }
+        }
+        public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.DontRequireReceiver); }
+        public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.DontRequireReceiver); }
+        public void BroadcastMessage(string method, object value, SendMessageOptions options)
+        {
+            SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
+            foreach (Transform child in transform.children.ToArray())
+            {
+                if (child.gameObject.activeInHierarchy) child.gameObject.BroadcastMessage(method, value, options);
+            }
+        }
+
+        /// <summary>Finds an active object by name or by path ("UI Root/Camera").</summary>
+        public static GameObject Find(string path)
+        {
+            string[] parts = path.Trim('/').Split('/');
+            foreach (GameObject root in EngineLoop.AllObjects())
+            {
+                if (root.transform.parent != null || root.name != parts[0] || !root.activeInHierarchy) continue;
+                Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
+                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+            }
+            if (parts.Length == 1)
+            {
+                return EngineLoop.AllObjects().FirstOrDefault(g => g.name == path && g.activeInHierarchy);
+            }
+            return null;
+        }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            return EngineLoop.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
+        }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return EngineLoop.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+        }
+    }
+
+    public partial class Component : Object
+    {
+        GameObject owner;
+        internal virtual void Attach(GameObject go) { owner = go; }
+
+        public GameObject gameObject { get { return owner; } }
+        public Transform transform { get { return owner == null ? null : owner.transform; } }
+        public override string name { get { return owner == null ? base.name : owner.name; } set { if (owner != null) owner.name = value; } }
+        public string tag { get { return owner.tag; } set { owner.tag = value; } }
+
+        public T GetComponent<T>() { return owner.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return owner.GetComponent(type); }
+        public Component GetComponent(string type) { return owner.GetComponent(type); }
+        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
+        public bool CompareTag(string t) { return owner.tag == t; }
+        public void SendMessage(string method) { owner.SendMessage(method); }
+        public void SendMessage(string method, object value) { owner.SendMessage(method, value); }
+        public void SendMessage(string method, object value, SendMessageOptions options) { owner.SendMessage(method, value, options); }
+        public void SendMessage(string method, SendMessageOptions options) { owner.SendMessage(method, options); }
+        public void BroadcastMessage(string method) { owner.BroadcastMessage(method); }
+        public void BroadcastMessage(string method, object value) { owner.BroadcastMessage(method, value); }
+    }
+
+    public enum Space { World, Self }
+
+    /// <summary>Positions add up along the parents; rotation and scale do not move children.</summary>
+    public partial class Transform : Component, IEnumerable
+    {
+        internal readonly List<Transform> children = new List<Transform>();
+        Transform parentValue;
+        public Vector3 localPosition;
+        public Vector3 localScale = Vector3.one;
+        public Quaternion localRotation = Quaternion.identity;
+
+        public Transform parent
+        {
+            get { return parentValue; }
+            set { SetParent(value); }
+        }
+        public void SetParent(Transform p) { SetParent(p, true); }
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            Vector3 world = position;
+            bool was = gameObject.activeInHierarchy;
+            if (parentValue != null) parentValue.children.Remove(this);
+            else EngineLoop.roots.Remove(gameObject);
+            parentValue = p;
+            if (p != null) p.children.Add(this);
+            else if (!gameObject.isAsset) EngineLoop.roots.Add(gameObject);
+            if (worldPositionStays) position = world;
+            bool now = gameObject.activeInHierarchy;
+            if (was != now) EngineLoop.ActiveChanged(gameObject, now);
+        }
+
+        public Vector3 position
+        {
+            get { return parentValue == null ? localPosition : parentValue.position + localPosition; }
+            set { localPosition = parentValue == null ? value : value - parentValue.position; }
+        }
+        public Quaternion rotation
+        {
+            get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
+            set { localRotation = value; }
+        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+        public Vector3 lossyScale { get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); } }
+        public Vector3 right { get { return rotation * Vector3.right; } }
+        public Vector3 up { get { return rotation * Vector3.up; } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
+        public Transform root { get { return parentValue == null ? this : parentValue.root; } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int i) { return children[i]; }
+        public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
+        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true; return false; }
+        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+
+        public Transform Find(string path)
+        {
+            Transform t = this;
+            foreach (string part in path.Split('/'))
+            {
+                t = t.children.FirstOrDefault(c => c.name == part && !c.destroyed);
+                if (t == null) return null;
+            }
+            return t;
+        }
+        public Transform FindChild(string path) { return Find(path); }
+
+        public void Translate(Vector3 d) { localPosition += d; }
+        public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
+        public void Rotate(Vector3 e) { localRotation = localRotation * Quaternion.Euler(e); }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+        public void Rotate(float x, float y, float z, Space space) { Rotate(new Vector3(x, y, z)); }
+        public void LookAt(Transform target) { rotation = Quaternion.LookRotation(target.position - position); }
+        public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
+        public Vector3 TransformPoint(Vector3 p) { return position + p; }
+        public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
+    }
+
+    public partial class Behaviour : Component
+    {
+        bool enabledValue = true;
+        public bool enabled
+        {
+            get { return enabledValue; }
+            set
+            {
+                if (enabledValue == value) return;
+                enabledValue = value;
+                EngineLoop.EnabledChanged(this);
+            }
+        }
+        public bool isActiveAndEnabled { get { return enabledValue && gameObject != null && gameObject.activeInHierarchy; } }
+    }
+}
