@@ -8,7 +8,6 @@
  */
 using System;
 using System.Collections;
-using Zaltavex.Data;
 using Zaltavex.Util;
 using AltaDor.Platform;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using CharacterTypeToPrefab;
+using static CharacterTypeToPrefab;
 
 public class ExperienceManagerEndOfMatch : MonoBehaviour
 {

@@ -6,7 +6,6 @@ using PuppyBackend.Util;
 using Zaltavex.Util;
 
 using PuppySharedData;
-using CharacterTypeFunctions;
 
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.Multiplayer;

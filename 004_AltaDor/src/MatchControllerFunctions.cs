@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Zaltavex.Puppy2D;
-using PuppyJson = Zaltavex.Util.Json;
 using PuppyPlayerPrefs = Zaltavex.Util.PuppyPlayerPrefs;
 using UnityEngine;
 

@@ -140,7 +140,7 @@ public class MatchMakingOffline : MonoBehaviour
 		Log.Debug("Saving enemy");
 		matchmakingFunctions.characterLoader.SaveEnemyToPlayerPrefs(character);
 
-		PuppyPlayerPrefs.Serialize<CharacterTypeToPrefab.CharacterType>("EnemyCharacterType", type);
+		PuppyPlayerPrefs.Serialize("EnemyCharacterType", type);
 	}
 	
 	private CharacterTypeToPrefab.CharacterType HasAvailableMatch(bool historyMode)

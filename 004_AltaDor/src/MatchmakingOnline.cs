@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Zaltavex.Util;
-using Zaltavex.Unity;
 using System.Collections.Generic;
 using AltaDor.Platform;
 using System;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zaltavex.Unity;
 using System.Collections.Generic;
 using Zaltavex.Util;
 

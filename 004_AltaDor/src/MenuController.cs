@@ -1,7 +1,5 @@
 using UnityEngine;
 using Zaltavex.Util;
-using Zaltavex.Unity;
-using Zaltavex.Data;
 
 public class MenuControllerPersistent
 {

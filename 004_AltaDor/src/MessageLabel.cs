@@ -1,5 +1,4 @@
 using UnityEngine;
-using CharacterTypeFunctions;
 
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Zaltavex.Unity;
 using System.Collections.Generic;
 using Zaltavex.Util;
 using System;

@@ -1,7 +1,5 @@
-using PuppyClassic;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using Zaltavex.Common;
 
 public class PlatformIAPManager : IStoreListener {
 	

@@ -144,8 +144,8 @@ public abstract class SelectCharacterAbstract : MonoBehaviour
         else
         {
             Notification.Show(
-                title: Localization.Get("CHARACTER_LOCKED"), 
-                message: Localization.Get("CHARACTER_LOCKED_MESSAGE") + " " + characterTypeToPrefab.GetCharsFromType(character.UnlockedBy).name);
+                newTitle: Localization.Get("CHARACTER_LOCKED"), 
+                newText: Localization.Get("CHARACTER_LOCKED_MESSAGE") + " " + characterTypeToPrefab.GetCharsFromType(character.UnlockedBy).name);
         }
 		
 	}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Diagnostics;
 using System.Reflection;
 
 public class Singleton<T> : MonoBehaviour where T : MonoBehaviour 

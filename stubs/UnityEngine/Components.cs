@@ -111,9 +111,23 @@ namespace UnityEngine
         public int width, height;
     }
 
+    public enum TextureFormat { ARGB32 = 5, RGBA32 = 4 }
+
     public partial class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        Color[] pixels;
+        public Texture2D(int width, int height) { Resize(width, height); }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) { Resize(width, height); }
+        internal void Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; }
+        public Color[] GetPixels(int x, int y, int w, int h)
+        {
+            var block = new Color[w * h];
+            for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) block[j * w + i] = pixels[(y + j) * width + x + i];
+            return block;
+        }
+        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
+        public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
+        public void Apply() { }
     }
 
     public partial class Sprite : Object
@@ -133,7 +147,10 @@ namespace UnityEngine
 
     public partial class Material : Object
     {
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public Color color = Color.white;
+        public void SetFloat(string name, float value) { floats[name] = value; }
+        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0; }
         public Texture mainTexture;
         public Shader shader;
         public Material(Shader shader) { this.shader = shader; }
@@ -188,6 +205,7 @@ namespace UnityEngine
 
     public partial class GUIText : Behaviour
     {
+        public Material material = new Material((Shader)null);
         public string text = "";
         public Color color = Color.white;
     }
@@ -246,6 +264,18 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
         internal override Vector2 Extents { get { return new Vector2(radius, radius); } }
+    }
+
+    public partial struct RaycastHit
+    {
+        public Collider collider { get; internal set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+    }
+
+    /// <summary>No 3D colliders take part in this 2D game's scenes: rays hit nothing.</summary>
+    public static partial class Physics
+    {
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
     }
 
     public partial struct RaycastHit2D

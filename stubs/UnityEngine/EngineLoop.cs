@@ -35,6 +35,8 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action builder) { scenes[name] = builder; }
         public static void RegisterResource(string path, Func<Object> builder) { resources[path] = builder; }
         public static bool HasScene(string name) { return scenes.ContainsKey(name); }
+        /// <summary>A scene's build index is its place in the order the host registered them.</summary>
+        internal static string SceneName(int index) { return scenes.Keys.ElementAt(index); }
 
         /// <summary>Builds an asset (a prefab): an object tree outside the scene that runs no scripts.</summary>
         public static GameObject MakeAsset(Func<GameObject> builder)

@@ -20,6 +20,7 @@ namespace UnityEngine
     public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
     public partial class Collider : Component { }
+    public partial class UnityException : Exception { public UnityException(string message) : base(message) { } }
     public partial class Collision { public Collider collider; }
 
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -130,6 +131,7 @@ namespace UnityEngine
 
     public static partial class AndroidJNIHelper
     {
+        public static bool debug;
         public static IntPtr GetMethodID(IntPtr javaClass, string methodName, string signature) { return IntPtr.Zero; }
         public static jvalue[] CreateJNIArgArray(object[] args) { return new jvalue[0]; }
     }

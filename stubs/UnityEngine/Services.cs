@@ -223,6 +223,7 @@ namespace UnityEngine
         public static readonly List<string> OpenedUrls = new List<string>();
 
         public static void LoadLevel(string name) { EngineLoop.LoadScene(name); }
+        public static void LoadLevel(int index) { EngineLoop.LoadScene(EngineLoop.SceneName(index)); }
         public static AsyncOperation LoadLevelAsync(string name) { return EngineLoop.LoadScene(name); }
         public static void Quit() { EngineLoop.Quit(); }
         public static void OpenURL(string url)

@@ -66,5 +66,8 @@ namespace UnityEngine
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public float progress { get { return isDone ? 1 : 0; } }
         public void Dispose() { }
+
+        /// <summary>Nothing decodes images here: the texture becomes a blank 1x1 placeholder.</summary>
+        public void LoadImageIntoTexture(Texture2D texture) { texture.Resize(1, 1); }
     }
 }

@@ -1,7 +1,7 @@
 /*
  * Levelled logging that sends each message either to OnScreenLog as colour-tagged rich text or to
  * Unity's logger, depending on LogTarget. A message is emitted only when DebugLevel compares at or
- * above its method's threshold: LogDebug, LogWarn or LogErrors.
+ * above its method's threshold: LogDebug, LogWarn or LogError.
  */
 using UnityEngine;
 
@@ -64,7 +64,7 @@ namespace AltaDor
 		
 		public static void Error(string tag, string message)
 		{
-			if(DebugLevel >= LogLevel.LogErrors) {
+			if(DebugLevel >= LogLevel.LogError) {
 				switch (LogTarget) {
 					case LogTarget.GUI:
 						OnScreenLog.Add("<color=lightgrey><b>" + tag + "</b></color> <color=red>" + message + "</color>");

@@ -7,6 +7,7 @@ using UnityEngine;
 
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
+using LeaderboardsData = PlatformTools.LeaderboardsData;
 
 namespace AltaDor.Platform
 {
