@@ -244,7 +244,7 @@ namespace GooglePlayGames.Native.PInvoke
 
         public void CreateWithInvitationScreen(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener)
         {
-            string invitee = Environment.GetEnvironmentVariable("ALTADOR_INVITE");
+            string invitee = UnityEngine.Settings.Invite;
             if (string.IsNullOrEmpty(invitee)) StartRoom(listener, "invite", variant.ToString());
             else StartRoom(listener, "invite", variant.ToString(), Encode(invitee));
         }

@@ -1,6 +1,6 @@
 // Stand-in for the game's servers (update server, game backend, game TCP socket), on loopback only.
 // HTTP on port: GET serves the update files, POST / answers DataManager's commands. TCP on port+1
-// echoes lines back. Port+2 is kept for the room relay.
+// echoes lines back. Port+2 is the Play Games room relay (RoomRelay).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,6 +31,7 @@ namespace StandIn
             _http.Start();
             _tcp = new TcpListener(IPAddress.Loopback, port + 1);
             _tcp.Start();
+            RoomRelay.Start(port + 2);
             Run(ServeHttp);
             Run(AcceptTcp);
         }
@@ -39,6 +40,7 @@ namespace StandIn
         {
             _http.Close();
             _tcp.Stop();
+            RoomRelay.Stop();
         }
 
         private static void Run(ThreadStart loop)

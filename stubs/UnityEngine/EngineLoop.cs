@@ -31,6 +31,11 @@ namespace UnityEngine
         public static string LoadedScene { get; internal set; } = "";
         public static int FrameCount { get; private set; }
         public static event Action BeforeUpdate;
+        /// <summary>Real milliseconds each frame waits (the host sets it when network events must arrive).</summary>
+        public static int SleepPerFrame;
+
+        /// <summary>The objects at the top of the hierarchy.</summary>
+        public static IEnumerable<GameObject> Roots() { return roots.ToArray(); }
 
         public static void RegisterScene(string name, Action builder) { scenes[name] = builder; }
         public static void RegisterResource(string path, Func<Object> builder) { resources[path] = builder; }
@@ -292,6 +297,7 @@ namespace UnityEngine
         public static void Frame()
         {
             FrameCount++;
+            if (SleepPerFrame > 0) System.Threading.Thread.Sleep(SleepPerFrame);
             Time.Advance(Step);
             BeforeUpdate?.Invoke();
             MonoBehaviour[] all = behaviours.ToArray();

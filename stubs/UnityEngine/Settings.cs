@@ -45,6 +45,12 @@ namespace UnityEngine
             get { return Environment.GetEnvironmentVariable("ALTADOR_PLAYER") ?? "Player"; }
         }
 
+        /// <summary>ALTADOR_INVITE: the player that the Play Games invitation screen picks (unset: any waiting player).</summary>
+        public static string Invite
+        {
+            get { return Environment.GetEnvironmentVariable("ALTADOR_INVITE"); }
+        }
+
         /// <summary>ALTADOR_OFFLINE=1: no internet.</summary>
         public static bool Offline
         {

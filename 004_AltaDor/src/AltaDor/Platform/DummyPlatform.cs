@@ -124,6 +124,7 @@ namespace AltaDor.Platform
         public void Initialize()
         {
             Log.Debug("DummyAchievementsPlatform", "Initializing Achievements");
+            if (achievements == null) achievements = AchievementData.GetArray();
 
             for (int a = achievements.Length - 1; a >= 0; --a)
             {

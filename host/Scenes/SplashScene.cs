@@ -1,0 +1,15 @@
+// Scene builder: Splash (the logo, then Intro after timeToLoad).
+using UnityEngine;
+
+namespace Host
+{
+    static class SplashScene
+    {
+        [Builds("Splash")]
+        static void Splash()
+        {
+            Build.MainCamera();
+            Build.Obj<global::Splash>("Splash", null, s => s.timeToLoad = 2f);
+        }
+    }
+}
