@@ -34,7 +34,7 @@ namespace Host
 
         static StandIn.StandInServer server;
 
-        public static void Setup(string platform)
+        public static void Setup(string platform, string firstScene = "Splash")
         {
             Platform = platform;
             EngineLoop.Reset();
@@ -49,7 +49,7 @@ namespace Host
                 if (b.Prefab) EngineLoop.RegisterResource(b.Name, () => (UnityEngine.Object)m.Invoke(null, null));
                 else EngineLoop.RegisterScene(b.Name, () => m.Invoke(null, null));
             }
-            Load("Splash");
+            Load(firstScene);
         }
 
         /// <summary>Loads a scene as the game does (at the end of the next frame).</summary>

@@ -21,6 +21,13 @@ public abstract class EngineTest : IDisposable
         PlayerPrefs.Load();
     }
 
+    /// <summary>The host's game with its scene builders, started at a scene (the server runs too).</summary>
+    protected static void StartGame(string scene, string platform = "Dummy")
+    {
+        StartServer();
+        Host.Game.Setup(platform, scene);
+    }
+
     /// <summary>Starts the stand-in server once (HTTP, TCP socket and relay on three free ports in a row).</summary>
     protected static void StartServer()
     {
