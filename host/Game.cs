@@ -240,6 +240,8 @@ namespace Host
             if (mesh != null) sb.Append(" \"").Append(mesh.text).Append('"');
             UISlider slider = t.GetComponent<UISlider>();
             if (slider != null) sb.Append(" value ").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+            UIPopupList list = t.GetComponent<UIPopupList>();
+            if (list != null) sb.Append(" {").Append(string.Join("|", list.items)).Append("} = ").Append(list.value);
             sb.Append(" at ").Append(t.position).Append('\n');
             foreach (Transform child in t) Show(child, depth + 1, sb);
         }

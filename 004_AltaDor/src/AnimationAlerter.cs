@@ -81,7 +81,7 @@ public class AnimationAlerter : MonoBehaviour
 		if (childGO != null) 
 		{
 			childGO.SetActive(true);
-			childGO.GetComponent<Animator>().PlayWithOptions(childName, () => {childGO.SetActive(false);});
+			StartCoroutine(childGO.GetComponent<Animator>().PlayWithOptions(childName, () => {childGO.SetActive(false);}));
 		}
 	}
 

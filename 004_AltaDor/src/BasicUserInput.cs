@@ -1,9 +1,10 @@
 /*
  * Reads gamepad sticks and buttons through Unity's legacy Input class and reports them to
  * listeners. Start chooses the pads, resets the controller type and fills actionPressTime. Each
- * Update then sums the pads' axes, applies the dead zone, converts the vector with
- * VectorToDirectionStrict and raises joystickListeners. GetButtonDown and GetButtonUp write
- * actionPressTime, which GetButtonTimePressed reads.
+ * Update then raises keyListeners for the actions' buttons (CheckInputs), sums the pads' axes,
+ * applies the dead zone, converts the vector with VectorToDirectionStrict and raises
+ * joystickListeners. GetButtonDown and GetButtonUp write actionPressTime, which
+ * GetButtonTimePressed reads.
  */
 using System;
 using System.Collections.Generic;
@@ -158,6 +159,7 @@ public class BasicUserInput : MonoBehaviour, IUserInput
 		if (inputEnabled == false)
 			return;
 
+		CheckInputs(actions);
 		Vector2 inputVector = GetDirectionalInput();
 		directionalInput = new Vector3( inputVector.x, 0 , inputVector.y);
 

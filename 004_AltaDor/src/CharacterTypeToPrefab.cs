@@ -48,6 +48,9 @@ public class CharacterTypeToPrefab : MonoBehaviour
 		output.pointsPrimary = input.pointsPrimary;
 		output.pointsSecondary = input.pointsSecondary;
 		output.pointsSpecial = input.pointsSpecial;
+		output.BaseAttack = input.BaseAttack;
+		output.BaseLife = input.BaseLife;
+		output.BaseDefense = input.BaseDefense;
 		output.Attack = input.Attack;
 		output.Life = input.Life;
 		output.Defense = input.Defense;

@@ -34,10 +34,8 @@ public class DefenseController : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{ 
-		currentDefenseBar = -1;
 		foreach(DefenseBar bar in SlidersDefensa)
 		{
-			bar.StopMovement();
 			bar.onClick += CalculateBonus;
 		}
 	}

@@ -143,8 +143,8 @@ public class GooglePlayGamesManager : MonoBehaviour
 				Debug.Log("User successfully logged");
 				PlayGamesPersistentData.Instance.UserLogged = true;
 				
-				SocialFunctions.LoadPlayerPrefsFromCloud();
 				SocialFunctions.OnSaveGameRead += DisableWaitPanel;
+				SocialFunctions.LoadPlayerPrefsFromCloud();
 				
 				GetLoggedUI();
 			}

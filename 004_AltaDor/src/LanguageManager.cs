@@ -11,7 +11,7 @@ public class LanguageManager {
 		{
 			if(instance == null)
 			{
-				instance = new LanguageManager();
+				instance = new LanguageManager { CurrentLanguage = Languages.English };
 			}
 			return instance;
 		}

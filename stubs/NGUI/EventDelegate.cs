@@ -55,9 +55,12 @@ public static class NGUITools
         if (go != null) go.SetActive(state);
     }
 
-    /// <summary>A click on an active object, as NGUI's camera sends it: the OnClick message (UIButton runs its onClick).</summary>
+    /// <summary>A click on an active object, as NGUI's camera sends it: the OnClick message (UIButton runs its onClick).
+    /// The camera's ray does not hit a disabled collider, so such an object gets no click.</summary>
     public static void Click(GameObject go)
     {
+        Collider2D collider = go == null ? null : go.GetComponent<Collider2D>();
+        if (collider != null && !collider.enabled) return;
         if (go != null && go.activeInHierarchy) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's built-in components (Camera, Animator, renderers, 2D colliders and physics, audio,
+// Stand-in for Unity's built-in components (Camera, Animator, renderers, 2D and box colliders, physics, audio,
 // text meshes) and assets (Sprite, Texture2D, Material, ScriptableObject). Nothing is drawn; each keeps the
 // values the game sets and reads.
 using System;
@@ -66,14 +66,28 @@ namespace UnityEngine
         public bool IsName(string name) { return stateName == name || stateName.EndsWith("." + name); }
     }
 
-    /// <summary>Plays named states: each lasts the length set in clipLengths (default 1 s).</summary>
+    /// <summary>Plays named states: each lasts the length set in clipLengths (default 1 s). A state's clip sends
+    /// its animation events (events) to the object's scripts when their time comes.</summary>
     public partial class Animator : Behaviour
     {
+        /// <summary>An animation event of a state's clip: at time (seconds) the message goes to the object.</summary>
+        [Serializable]
+        public class ClipEvent
+        {
+            public string state;
+            public float time;
+            public string function;
+            public object argument;
+        }
+
+        static readonly List<Animator> playing = new List<Animator>();
         public readonly Dictionary<string, float> clipLengths = new Dictionary<string, float>();
+        public List<ClipEvent> events = new List<ClipEvent>();
         public float defaultLength = 1;
         public float speed = 1;
         public string currentState = "";
         float startedAt;
+        int eventsSent;
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         /// <summary>Every state played and trigger set, in order (the host shows them).</summary>
         public readonly List<string> history = new List<string>();
@@ -85,6 +99,31 @@ namespace UnityEngine
             currentState = state;
             startedAt = Time.time;
             history.Add(state);
+            eventsSent = 0;
+            if (!playing.Contains(this)) playing.Add(this);
+        }
+
+        /// <summary>Sends the animation events that came due in each playing state (the engine calls it each frame).</summary>
+        internal static void SendEvents(bool reset)
+        {
+            if (reset) playing.Clear();
+            foreach (Animator a in playing.ToArray())
+            {
+                string state = a.currentState;
+                List<ClipEvent> due = a.events.Where(e => e.state == state).OrderBy(e => e.time).ToList();
+                if (a.destroyed || a.eventsSent >= due.Count)
+                {
+                    playing.Remove(a);
+                    continue;
+                }
+                if (!a.enabled || !a.gameObject.activeInHierarchy) continue;
+                float elapsed = (Time.time - a.startedAt) * a.speed;
+                while (a.currentState == state && a.eventsSent < due.Count && due[a.eventsSent].time <= elapsed)
+                {
+                    ClipEvent e = due[a.eventsSent++];
+                    a.gameObject.SendMessage(e.function, e.argument, SendMessageOptions.DontRequireReceiver);
+                }
+            }
         }
         public void CrossFade(string state, float duration) { Play(state); }
 
@@ -272,10 +311,37 @@ namespace UnityEngine
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
-    /// <summary>No 3D colliders take part in this 2D game's scenes: rays hit nothing.</summary>
+    /// <summary>A box (centre and size in the object's space; rotation is ignored).</summary>
+    public partial class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+    }
+
+    /// <summary>Rays hit the nearest active box collider they cross within the distance.</summary>
     public static partial class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance)
+        {
+            hit = new RaycastHit();
+            foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+            {
+                Vector3 scale = box.transform.lossyScale, c = box.transform.position + Vector3.Scale(box.center, scale);
+                float near = 0, far = distance;
+                for (int i = 0; i < 3; i++)
+                {
+                    float o = ray.origin[i] - c[i], d = ray.direction[i], e = Mathf.Abs(box.size[i] * scale[i]) / 2;
+                    if (d == 0 && Mathf.Abs(o) > e) far = -1;
+                    if (d == 0) continue;
+                    near = Mathf.Max(near, Mathf.Min((-e - o) / d, (e - o) / d));
+                    far = Mathf.Min(far, Mathf.Max((-e - o) / d, (e - o) / d));
+                }
+                if (near > far) continue;
+                distance = near;
+                hit = new RaycastHit { collider = box };
+            }
+            return hit.collider != null;
+        }
     }
 
     public partial struct RaycastHit2D

@@ -313,6 +313,7 @@ namespace UnityEngine
             {
                 if (Runs(mb) && mb.started) mb.CallByName("Update", null);
             }
+            Animator.SendEvents(false);
             foreach (var i in invokes.Where(i => i.at <= Time.time).ToArray())
             {
                 invokes.Remove(i);
@@ -414,6 +415,7 @@ namespace UnityEngine
             QuitRequested = false;
             LoadedScene = "";
             BeforeUpdate = null;
+            Animator.SendEvents(true);
             Time.Reset();
             Input.Reset();
         }

@@ -271,7 +271,7 @@ namespace UnityEngine
 
     public enum Space { World, Self }
 
-    /// <summary>Positions add up along the parents; rotation and scale do not move children.</summary>
+    /// <summary>Positions add up along the parents, scaled by the parents' scale; rotation does not move children.</summary>
     public partial class Transform : Component, IEnumerable
     {
         internal readonly List<Transform> children = new List<Transform>();
@@ -302,8 +302,12 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentValue == null ? localPosition : parentValue.position + localPosition; }
-            set { localPosition = parentValue == null ? value : value - parentValue.position; }
+            get { return parentValue == null ? localPosition : parentValue.position + Vector3.Scale(parentValue.lossyScale, localPosition); }
+            set { localPosition = parentValue == null ? value : Unscale(value - parentValue.position, parentValue.lossyScale); }
+        }
+        static Vector3 Unscale(Vector3 v, Vector3 scale)
+        {
+            return new Vector3(scale.x == 0 ? 0 : v.x / scale.x, scale.y == 0 ? 0 : v.y / scale.y, scale.z == 0 ? 0 : v.z / scale.z);
         }
         public Quaternion rotation
         {

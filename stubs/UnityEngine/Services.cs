@@ -243,12 +243,12 @@ namespace UnityEngine
     /// <summary>Text files come from 004_AltaDor/Resources; prefabs from the builders the host registers.</summary>
     public static partial class Resources
     {
-        /// <summary>The Resources folder (found upwards from the working folder and the program).</summary>
+        /// <summary>The Resources folder (found upwards from the working folder, the program and this source file).</summary>
         public static string Folder
         {
             get
             {
-                foreach (string start in new[] { Environment.CurrentDirectory, AppContext.BaseDirectory })
+                foreach (string start in new[] { Environment.CurrentDirectory, AppContext.BaseDirectory, SourceFolder() })
                 {
                     for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
                     {
@@ -259,6 +259,9 @@ namespace UnityEngine
                 return Path.Combine(Environment.CurrentDirectory, "004_AltaDor", "Resources");
             }
         }
+
+        /// <summary>This file's folder at build time (for builds whose output lies outside the tree).</summary>
+        static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string file = "") { return Path.GetDirectoryName(file); }
 
         public static Object Load(string path)
         {

@@ -121,6 +121,7 @@ namespace PlatformTools
     
         public void ReadSaveGame(string filename, Action<bool, byte[]> callback)
         {
+            filename = Path.Combine(saveDataDir, filename);
             if (File.Exists(@filename))
             {
                 byte[] data = File.ReadAllBytes(filename);

@@ -1,0 +1,153 @@
+// Scene builder: Intro, the menu (loading and intro panels, main, fight and story-difficulty panels,
+// start-up, platform, language popup, debug console).
+using AltaDor;
+using AltaDor.Platform;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace Host
+{
+    static class IntroScene
+    {
+        [Builds("Intro")]
+        static void Intro()
+        {
+            GameObject cam = Build.UiRoot();
+            GameObject loading = Build.Obj("LoadingPanel", cam);
+            Localized(Build.Label(loading, "Label"), "LOADING");
+            GameObject intro = Build.Obj("IntroPanel", cam, false);
+            GameObject title = Build.Sprite(cam, "RandomTitle", "Title").gameObject;
+            title.SetActive(false);
+            Build.Add<TweenPosition>(title, t => t.from = new Vector3(0, 400, 0));
+            GameObject teeth = Build.Obj("TeethCounter", cam, false);
+            UILabel teethLabel = Build.Label(teeth, "Label", "0");
+            Build.Add<TeethCounterLabelLoader>(teeth, t => t.teethLabel = teethLabel);
+            GameObject avatar = Build.Obj("GooglePlayAvatar", cam, false);
+            Build.Add<TweenPosition>(avatar, t => { t.from = new Vector3(-800, 300, 0); t.to = new Vector3(-500, 300, 0); });
+            GameObject main = Build.Obj("MainMenuPanel", cam, false);
+            GameObject fight = Build.Obj("FightPanel", cam, false);
+            GameObject history = Build.Obj("HistoryPanel", cam, false);
+            GameObject ads = Build.Obj("AdsButton", cam);
+            var adsTween = Build.Add<TweenPosition>(ads, t => { t.from = new Vector3(800, -300, 0); t.to = new Vector3(500, -300, 0); t.enabled = false; });
+            ads.transform.localPosition = adsTween.from;
+            var removeAds = Build.Add<RemoveAdsStoreController>(ads, r => { r.LoadingPanel = loading; r.delay = 1; });
+
+            var modes = Build.Obj<GameModeManager>("GameModeManager");
+            var menu = Build.Obj<MenuController>("MenuController", null, m =>
+            {
+                m.introPanel = intro;
+                m.mainMenuPanel = main;
+                m.fightPanel = fight;
+                m.difficultyPanel = history;
+                m.randomTitle = title;
+                m.teethCounter = teeth;
+                m.googlePlayAvatar = avatar;
+                m.onlineSprite = Build.Sprite(avatar, "OnlineSprite");
+                m.onlineLabel = Build.Label(avatar, "OnlineLabel");
+                m.AdsButton = removeAds;
+                m.gameModeManager = modes;
+            });
+            GameObject music = Build.Obj("Music", (GameObject)null, false);
+            var init = Build.Obj<GameInitializations>("GameInitializations");
+            init.userLoginManager = Build.Add<UserLoginManager>(init.gameObject);
+            init.LoadingPanel = loading;
+            init.IntroPanel = intro;
+            init.MusicObject = music;
+            init.menuController = menu;
+            init.gameModeManager = modes;
+            init.LocalizationAsset = Resources.Load<TextAsset>("Localization");
+
+            // Intro: the title screen of the first start; Start brings the menu in and runs the later checks.
+            Build.Add<AndroidBackScene>(intro, a => a.SceneToLoad = "__QUIT__");
+            Build.Add<TextMeshTranslate>(Build.Obj<TextMesh>("TapText", intro).gameObject, t => t.textId = "TAP_TO_START");
+            GameObject start = Button(intro, "Start", "START", init.AfterStartInitializations, removeAds.ShowAdsWithDelay, () => menu.LastMenuChange(main));
+            Activate(start, intro, false);
+            Activate(start, main, true);
+            Activate(start, title, true);
+            Activate(start, teeth, true);
+            Activate(start, avatar, true);
+
+            // Main menu.
+            Navigate(Button(main, "Fight", "FIGHT", modes.EnableContinueOption), main, fight, menu);
+            Button(main, "Tutorial", "TUTORIAL", Build.Add<LoadMenuFromIntro>(main, l => l.SceneToLoad = "Tutorial").LoadMenu);
+            GameObject language = Build.Obj("Language", main);
+            Build.Add<UIPopupList>(language);
+            Build.Add<LanguageSelection>(language);
+            Localized(Build.Label(language, "Label"), "LANGUAGE");
+
+            // Fight: story, survival, online and continue.
+            modes.fightSprite = Build.Sprite(fight, "Background", "Boton1");
+            Navigate(Button(fight, "Story", "STORY"), fight, history, menu);
+            var survival = Build.Add<LoadScene>(fight, l => { l.SceneToLoad = "CharacterSelector"; l.Delay = 0.2f; });
+            Button(fight, "Survival", "SURVIVAL", modes.SelectSurvivalMode, survival.LoadWithBuiltInOffset);
+            var online = Build.Add<OnlineStartChecker>(fight);
+            Button(fight, "Online", "ONLINE", modes.SelectOnlineMode, online.CheckAndLaunchOnlineMode);
+            modes.continueOption = Button(fight, "Continue", "CONTINUE", modes.ContinueLastMatch);
+            modes.continueOption.SetActive(false);
+            Navigate(Button(fight, "Back", "BACK"), fight, main, menu);
+
+            // Story difficulty: each choice stores the mode and difficulty and leaves for CharacterSelector.
+            var selector = Build.Add<MenuButtonSelector>(history, s => s.GameModeManager = modes);
+            GameObject easy = Button(history, "Normal", "NORMAL", modes.SelectEasyDifficulty);
+            GameObject normal = Button(history, "IronFist", "IRON_FIST", modes.SelectNormalDifficulty);
+            GameObject hard = Button(history, "OhMyTeeth", "OH_MY_TEETH", modes.SelectHardDifficulty);
+            selector.buttons = new[] { easy, normal, hard };
+            selector.scenes = new[] { "CharacterSelector", "CharacterSelector", "CharacterSelector" };
+            foreach (GameObject b in selector.buttons)
+            {
+                GameObject pressed = b;
+                Build.Add<TweenTransform>(b, t => t.enabled = false);
+                b.GetComponent<UIButton>().onClick.Add(new EventDelegate(() => selector.TouchMenuButton(pressed)));
+            }
+            Navigate(Button(history, "Back", "BACK", modes.EnableContinueOption), history, fight, menu);
+
+            // Version label: five clicks open the debug console (debug builds).
+            GameObject console = Build.Obj("DebugConsole", cam, false);
+            var input = Build.Obj<UIInput>("ConsoleInput", console);
+            var functions = Build.Add<DebugConsoleFunctions>(console, f => { f.debugPanel = console; f.textInput = input; });
+            input.onSubmit.Add(new EventDelegate(() => functions.ExecuteFunction(input.value)));
+            init.VersionLabel = Build.Label(cam, "Version");
+            var opener = Build.Add<OpenDebugConsole>(init.VersionLabel.gameObject, o => o.console = console);
+            Build.Add<UIButton>(init.VersionLabel.gameObject).onClick.Add(new EventDelegate(opener, "AddClick"));
+
+            var manager = Build.Obj<PlatformManager>("PlatformManager", null, p =>
+            {
+                p.OnBeforePlatformInitialization = new UnityEvent();
+                p.OnPlatformInitialized = new UnityEvent();
+                bool google = Game.Platform == "GooglePlay";
+                p.BuildBasePlatformType = google ? typeof(GooglePlayPlatform) : typeof(DummyPlatform);
+                p.BuildAchievementsPlatformType = google ? typeof(GooglePlayAchievements) : typeof(DummyAchievements);
+                p.BuildLeaderboardsPlatformType = google ? typeof(GooglePlayLeaderboards) : typeof(DummyLeaderboards);
+                p.BuildSavegamePlatformType = google ? typeof(GooglePlaySaveGame) : typeof(DummySaveGame);
+                p.BuildMultiplayerPlatformType = google ? typeof(GooglePlayMultiplayer) : typeof(DummyMultiplayer);
+            });
+            Build.Add<OnScreenLog>(manager.gameObject);
+        }
+
+        /// <summary>A menu button whose label follows a Localization key.</summary>
+        static GameObject Button(GameObject parent, string name, string key, params EventDelegate.Callback[] onClick)
+        {
+            GameObject button = Build.Button(parent, name, onClick);
+            Localized(button.GetComponentInChildren<UILabel>(true), key);
+            return button;
+        }
+
+        static void Localized(UILabel label, string key)
+        {
+            Build.Add<UILocalize>(label.gameObject, l => l.key = key);
+        }
+
+        static void Activate(GameObject button, GameObject target, bool state)
+        {
+            Build.Add<UIButtonActivate>(button, a => { a.target = target; a.state = state; });
+        }
+
+        /// <summary>The button hides one panel, shows another and records it as the last menu.</summary>
+        static void Navigate(GameObject button, GameObject from, GameObject to, MenuController menu)
+        {
+            Activate(button, from, false);
+            Activate(button, to, true);
+            button.GetComponent<UIButton>().onClick.Add(new EventDelegate(() => menu.LastMenuChange(to)));
+        }
+    }
+}
