@@ -124,12 +124,12 @@ namespace Host
                     Input.FeedAxis(args[0], Number(args[1]));
                     return Settle();
                 case "input":
-                    UIInput input = Find(args[0]).GetComponent<UIInput>();
-                    input.value = string.Join(" ", args.Skip(1));
+                    UIInput input = FindWithValue(args, out string text).GetComponent<UIInput>();
+                    input.value = text;
                     input.Submit();
                     return Settle();
                 case "select":
-                    Find(args[0]).GetComponent<UIPopupList>().value = string.Join(" ", args.Skip(1));
+                    FindWithValue(args, out string value).GetComponent<UIPopupList>().value = value;
                     return Settle();
                 case "wait":
                     EngineLoop.Run(Number(args[0]));
@@ -163,6 +163,19 @@ namespace Host
             GameObject go = GameObject.Find(path);
             if (go == null) throw new ArgumentException("no active object " + path);
             return go;
+        }
+
+        /// <summary>The longest leading words that name an active object (paths may hold spaces); the rest is the value.</summary>
+        static GameObject FindWithValue(string[] args, out string value)
+        {
+            for (int k = args.Length - 1; k > 0; k--)
+            {
+                GameObject go = GameObject.Find(string.Join(" ", args.Take(k)));
+                if (go == null) continue;
+                value = string.Join(" ", args.Skip(k));
+                return go;
+            }
+            throw new ArgumentException("no active object " + string.Join(" ", args));
         }
 
         /// <summary>NGUI's OnClick for a widget; a tap at its position for a 2D collider (such as a tile).</summary>

@@ -131,7 +131,7 @@ public class PlayerFighter : MonoBehaviour
 
 		yield return new WaitForSeconds(delay);
 
-		while (__frameValue != __to)
+		while (__frameValue != __to && tParam <= 1f)
 		{
 			__frameValue = Mathf.Lerp (__from, __to, tParam);
 			if (__frameValue != 0.0f)

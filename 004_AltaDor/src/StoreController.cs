@@ -1,15 +1,20 @@
 using UnityEngine;
+using Soomla.Store;
 
 public class StoreController : MonoBehaviour {
     public TabMenuController tabMenuController;
     // Use this for initialization
     void Start () {
     StoreVirtualizer.Initialize();
+    StoreEvents.OnSoomlaStoreInitialized += onSoomlaStoreInitialized;
+    StoreEvents.OnUnexpectedErrorInStore += onUnexpectedErrorsInStore;
+    SoomlaStore.Initialize(new StoreAssets());
     }
 
-    private void Destroy()
+    private void OnDestroy()
     {
-
+        StoreEvents.OnSoomlaStoreInitialized -= onSoomlaStoreInitialized;
+        StoreEvents.OnUnexpectedErrorInStore -= onUnexpectedErrorsInStore;
     }
 
     private void onSoomlaStoreInitialized()
@@ -25,6 +30,7 @@ public class StoreController : MonoBehaviour {
 	    
 	public void BuyBisonDollar(string itemId) {
 		try {
+			StoreInventory.BuyItem(itemId);
 		}
 		catch (System.Exception e) {
 			Log.Error(e.Message);

@@ -15,7 +15,7 @@ public class TeethCounterLabelLoader : MonoBehaviour {
         teethLabel.text = newValue.ToString();
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         StoreVirtualizer.OnTeethBalanceChanged -= onVirtualCurrencyChanged;
     }

@@ -1,5 +1,5 @@
 // Scene builder: Intro, the menu (loading and intro panels, main, fight and story-difficulty panels,
-// start-up, platform, language popup, debug console).
+// start-up, platform, language popup, debug console, remove-ads button, ads start-up, store).
 using AltaDor;
 using AltaDor.Platform;
 using UnityEngine;
@@ -31,6 +31,8 @@ namespace Host
             var adsTween = Build.Add<TweenPosition>(ads, t => { t.from = new Vector3(800, -300, 0); t.to = new Vector3(500, -300, 0); t.enabled = false; });
             ads.transform.localPosition = adsTween.from;
             var removeAds = Build.Add<RemoveAdsStoreController>(ads, r => { r.LoadingPanel = loading; r.delay = 1; });
+            Build.Add<UIButton>(ads).onClick.Add(new EventDelegate(removeAds.buy));
+            Build.Obj<AppodealInitializer>("Appodeal");
 
             var modes = Build.Obj<GameModeManager>("GameModeManager");
             var menu = Build.Obj<MenuController>("MenuController", null, m =>
@@ -74,6 +76,32 @@ namespace Host
             Build.Add<UIPopupList>(language);
             Build.Add<LanguageSelection>(language);
             Localized(Build.Label(language, "Label"), "LANGUAGE");
+
+            // Store: the teeth counter opens it; the tabs switch between the market packs and the gems paid with currency.
+            GameObject store = Build.Obj("Store", cam, false);
+            Activate(teeth, store, true);
+            Activate(Build.Button(store, "Close"), store, false);
+            var tabs = Build.Add<TabMenuController>(store, t => t.UnselectedTabTint = Color.gray);
+            tabs.RealMoneyTab = Build.Add<UISprite>(Build.Button(store, "RealMoneyTab", tabs.SwitchToRealMoney));
+            tabs.VirtualMoneyTab = Build.Add<UISprite>(Build.Button(store, "VirtualMoneyTab", tabs.SwitchToVirtualMoney));
+            tabs.RealMoneyPanel = Build.Obj("RealMoneyPanel", store);
+            tabs.VirtualMoneyPanel = Build.Obj("VirtualMoneyPanel", store, false);
+            var shop = Build.Add<StoreController>(store, s => s.tabMenuController = tabs);
+            foreach (StoreItemType.RealMoneyItemTypeEnum e in System.Enum.GetValues(typeof(StoreItemType.RealMoneyItemTypeEnum)))
+            {
+                StoreItem(tabs.RealMoneyPanel, e.ToString(), shop, i => { i.StoreType = StoreItemType.StoreTypeEnum.RealMoney; i.ItemType = e; });
+            }
+            foreach (StoreItemType.GemsItemTypeEnum e in System.Enum.GetValues(typeof(StoreItemType.GemsItemTypeEnum)))
+            {
+                StoreItem(tabs.VirtualMoneyPanel, e.ToString(), shop, i => i.GemPackType = e);
+            }
+            GameObject gems = Build.Obj("Gems", store, false);
+            var inventory = Build.Add<StoreInventoryController>(store, s => { s.tabController = tabs; s.GemsGameObject = gems; });
+            Activate(Build.Button(tabs.VirtualMoneyPanel, "MyGems"), gems, true);
+            Build.Button(gems, "Back", inventory.ReturnToStore);
+            GameObject video = Build.Obj("Video", store, false);
+            var reward = Build.Add<ChartboostRewardVideo>(store, c => { c.videoInterface = video; c.rewardTeethAmount = 100; });
+            Build.Button(video, "Watch", reward.ShowRewardedVideo);
 
             // Fight: story, survival, online and continue.
             modes.fightSprite = Build.Sprite(fight, "Background", "Boton1");
@@ -130,6 +158,14 @@ namespace Host
             GameObject button = Build.Button(parent, name, onClick);
             Localized(button.GetComponentInChildren<UILabel>(true), key);
             return button;
+        }
+
+        /// <summary>A store button: its click buys the item its StoreItemType names (a pack by AmountDollars, a gem by GemType).</summary>
+        static void StoreItem(GameObject panel, string name, StoreController store, System.Action<StoreItemType> init)
+        {
+            GameObject button = Build.Button(panel, name);
+            StoreItemType item = Build.Add(button, init);
+            button.GetComponent<UIButton>().onClick.Add(new EventDelegate(() => store.BuyBisonDollar(item.StoreType == StoreItemType.StoreTypeEnum.RealMoney ? item.AmountDollars : item.GemType)));
         }
 
         static void Localized(UILabel label, string key)

@@ -10,6 +10,9 @@ namespace Host
         {
             Build.MainCamera();
             Build.Obj<global::Splash>("Splash", null, s => s.timeToLoad = 2f);
+            // Kept for the whole run: Wwise's terminator and the quit actions (both keep themselves on load).
+            Build.Obj<AkTerminator>("WwiseGlobal");
+            Build.Obj<OnQuitActions>("OnQuitActions");
         }
     }
 }

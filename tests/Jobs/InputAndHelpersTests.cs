@@ -190,18 +190,17 @@ public class InputAndHelpersTests : EngineTest
 
     // ---- J28: gamepad input ----
 
-    static UserInputManager NewInputManager()
+    /// <summary>A fresh UserInputManager (its statics cleared) with player 1.</summary>
+    static void NewInputManager()
     {
         typeof(UserInputManager).GetField("mInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         UserInputManager.inputs.Clear();
-        UserInputManager manager = null;
-        EngineLoop.Build(() => manager = Build.Obj<UserInputManager>("UserInputManager", null, m =>
+        EngineLoop.Build(() => Build.Obj<UserInputManager>("UserInputManager", null, m =>
         {
             m.players = new List<UserInputManager.Players> { new UserInputManager.Players { playerID = 1 } };
             m.playerActions = new[] { ActionKeys.Jump, ActionKeys.Use };
             m.uiActions = new[] { ActionKeys.MenuSubmit };
         }));
-        return manager;
     }
 
     [Fact]

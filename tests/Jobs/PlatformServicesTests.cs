@@ -22,6 +22,12 @@ public class PlatformServicesTests : EngineTest
         NewProcess();
     }
 
+    public override void Dispose()
+    {
+        NewProcess();
+        base.Dispose();
+    }
+
     /// <summary>Forgets the static state a new process would not have (the platform, teeth, the Play Games sign-in).</summary>
     static void NewProcess()
     {
