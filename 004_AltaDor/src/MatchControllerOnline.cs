@@ -97,6 +97,7 @@ public class MatchControllerOnline : MonoBehaviour {
     {
         if (matchControllerFunctions.gameFighterGOP2.GetComponent<PlayerFighter>().LifePoints <= 0)
         {
+            matchEnded = true;
             StartCoroutine(matchControllerFunctions.EndMatch(true, 3f));
         }
         else
@@ -108,6 +109,7 @@ public class MatchControllerOnline : MonoBehaviour {
 
     private void onCompleteEnemyAttack()
     {
+        matchEnded = matchControllerFunctions.gameFighterGOP1.GetComponent<PlayerFighter>().LifePoints <= 0;
         matchControllerFunctions.EnablePlayerControl();
     }
 

@@ -44,6 +44,8 @@ public class MatchmakingOnline : MonoBehaviour
 	/// <param name="playerCharacter">Player character.</param>
 	public void OnCharacterLoaded(Character playerCharacter)
 	{
+		// The handshake sends the character's stored values: store them if never stored (a new player).
+		matchmakingFunctions.characterLoader.SaveCharacterToPlayerPrefs(playerCharacter.Type, playerCharacter);
 		matchmakingFunctions.playerLabel.text = Platform.MainUser.GetUserName();
 		matchmakingFunctions.playerRank.text = playerCharacter.characterName + " Lv " + playerCharacter.RealLevel;
 		matchmakingFunctions.enemyLabel.text = "Waiting for player...";

@@ -25,5 +25,7 @@ public class MessageLabel : MonoBehaviour
 
 	public void OnClick()
 	{
+		player = PlayerParent.GetComponentInChildren<Character>();
+		onClick(new PuppySharedData.MessageAction { PlayerId = (int)player.Type, Message = Message.ToString() });
 	}
 }

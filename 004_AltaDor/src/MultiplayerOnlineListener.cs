@@ -230,7 +230,8 @@ public class MultiplayerOnlineListener : MonoBehaviour, IMultiplayerListener
     //------ IMultiplayerListener events --------------
     public void OnRoomConnected()
     {
-        Log.Debug("Room connected...Do nothing (cant send messages before room completion)");
+        Log.Debug("Room connected, matchmaking started (cant send messages before room completion)");
+        if (MultiplayerOnlineListener.OnMatchmakingStarted != null) MultiplayerOnlineListener.OnMatchmakingStarted();
     }
 
     public void OnRoomCompleted(bool success)

@@ -1,7 +1,6 @@
 // Scene builder: Bonus (the bonus round after three story wins): the Game scene's attack board against
 // Berto's car on a clock. BonusModeManager wakes BonusModeOffline, whose TimeLabel counts the seconds down;
 // there are no defense turns and no turn timer (the clock replaces it).
-using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -12,7 +11,7 @@ namespace Host
         static void Bonus()
         {
             // The same objects as the Game scene, wired the same way; then the bonus round's own parts.
-            typeof(GameScene).GetMethod("Game", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            GameScene.Game();
             GameModeManager game = Object.FindObjectOfType<GameModeManager>();
             MatchControllerFunctions match = Object.FindObjectOfType<MatchControllerFunctions>();
             Object.DestroyImmediate(game.matchControllerOffline);

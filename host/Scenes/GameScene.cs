@@ -1,6 +1,6 @@
 // Scene builder: Game (the offline match: the player's combos shown for 10 s, the 5x5 grid of tiles, both
 // fighters with their life and defense bars, the turn timer, the four defense bars and the match's end).
-// The online match controller is a placeholder here.
+// Online: MatchControllerOnline sends and applies the attacks and defenses, with the in-match messages.
 using UnityEngine;
 
 namespace Host
@@ -11,7 +11,7 @@ namespace Host
         const float UiHeight = 1080;
 
         [Builds("Game")]
-        static void Game()
+        internal static void Game()
         {
             GameObject ui = Build.UiRoot();
             ui.tag = "MainCamera";
@@ -160,6 +160,32 @@ namespace Host
             mode.matchControllerOffline = Build.Obj("MatchControllerOffline", (GameObject)null, false);
             Build.Add<MatchControllerOffline>(mode.matchControllerOffline, m => m.matchControllerFunctions = match);
             mode.matchControllerOnline = Build.Obj("MatchControllerOnline", (GameObject)null, false);
+            Online(mode.matchControllerOnline, match, playerPivot);
+        }
+
+        /// <summary>
+        /// The online match: its controller, the notice of a player gone, and the message button that opens the six
+        /// messages (each sends a MessageAction to the backend through the MessageController).
+        /// </summary>
+        static void Online(GameObject go, MatchControllerFunctions match, GameObject playerPivot)
+        {
+            GameObject notice = Build.Obj("OnlineNotifications", go, false);
+            Build.Label(notice, "Label");
+            Build.Add<MatchControllerOnline>(go, m => { m.matchControllerFunctions = match; m.onlineNotificationsLabel = notice; });
+            GameObject background = Build.Obj("MessageBackground", go);
+            Build.Add<TweenPosition>(background, t => { t.from = new Vector3(0, -700, 0); t.to = new Vector3(0, -300, 0); t.enabled = false; });
+            Build.Add<TweenHeight>(background, t => { t.from = 0; t.to = 300; t.enabled = false; });
+            var messages = new System.Collections.Generic.List<MessageLabel>();
+            foreach (MessageLabel.MessageType type in System.Enum.GetValues(typeof(MessageLabel.MessageType)))
+            {
+                UILabel label = Build.Label(background, type.ToString(), type.ToString());
+                Build.Add<TweenAlpha>(label.gameObject, t => { t.from = 0; t.to = 1; t.enabled = false; });
+                messages.Add(Build.Add<MessageLabel>(label.gameObject, l => { l.PlayerParent = playerPivot; l.Message = type; }));
+            }
+            Build.Add<MessageController>(background, c => c.Messages = messages.ToArray());
+            GameObject button = Build.Button(go, "MessageButton");
+            Build.Add<TweenPosition>(button, t => { t.from = new Vector3(-600, -480, 0); t.to = new Vector3(-600, -200, 0); t.enabled = false; });
+            Build.Add<MessageButtonClick>(button, b => b.MessageBackground = background);
         }
 
         /// <summary>A tile: its back, the icon shown once flipped, the flash of a completed combo and the flip.</summary>

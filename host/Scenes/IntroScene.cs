@@ -50,6 +50,20 @@ namespace Host
                 m.gameModeManager = modes;
             });
             GameObject music = Build.Obj("Music", (GameObject)null, false);
+            // The menu music: posted when the music object turns on, muted by MusicDisabled.
+            AkEvent musicEvent = Build.Add<AkEvent>(music, e =>
+            {
+                e.eventID = (int)AkUtilities.ShortIDGenerator.Compute("Play_Music_Menu");
+                e.triggerList = new System.Collections.Generic.List<uint> { AkUtilities.ShortIDGenerator.Compute("AkTriggerEnable") };
+                e.enabled = false;
+            });
+            Build.Add<WwiseSoundEvent>(music, w =>
+            {
+                w.eventType = WwiseSoundEvent.EventTypeEnum.Reference;
+                w.soundEvent = musicEvent;
+                w.soundType = WwiseSoundEvent.EventSoundType.Music;
+                w.launchCondition = WwiseSoundEvent.LaunchCondition.OnStart;
+            });
             var init = Build.Obj<GameInitializations>("GameInitializations");
             init.userLoginManager = Build.Add<UserLoginManager>(init.gameObject);
             init.LoadingPanel = loading;

@@ -1,5 +1,5 @@
 // Scene builder: SearchingMatch (the round, both fighters with their names and levels, the panels closing
-// and FIGHT, then Game or Bonus). Offline matchmaking; the online objects are placeholders here.
+// and FIGHT, then Game or Bonus). Offline matchmaking, or online: a room with another player through the platform.
 using UnityEngine;
 
 namespace Host
@@ -52,7 +52,17 @@ namespace Host
 
             mode.matchMakingOffline = Build.Obj("MatchMakingOffline", (GameObject)null, false);
             Build.Add<MatchMakingOffline>(mode.matchMakingOffline, m => m.matchmakingFunctions = functions);
+            // Online: the room through the platform, the no-internet notice and the back button that leaves the room.
             mode.matchMakingOnline = Build.Obj("MatchMakingOnline", (GameObject)null, false);
+            MatchmakingOnline online = Build.Add<MatchmakingOnline>(mode.matchMakingOnline, m =>
+            {
+                m.matchmakingFunctions = functions;
+                m.NoInternetMessage = Build.Label(mode.matchMakingOnline, "NoInternet").gameObject;
+                Build.Add<UILocalize>(m.NoInternetMessage, l => l.key = "PLAYER_DISCONNECTED");
+                m.NoInternetMessage.SetActive(false);
+            });
+            GameObject back = Build.Button(mode.matchMakingOnline, "BackButton", online, "LeaveRoom");
+            back.GetComponent<UIButton>().onClick.Add(new EventDelegate(Build.Add<LoadScene>(back, l => l.SceneToLoad = "Intro"), "LoadBuiltInScene"));
         }
 
         /// <summary>A half of the screen that closes from off screen to the middle (its tween waits to be enabled).</summary>

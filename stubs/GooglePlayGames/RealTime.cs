@@ -2,6 +2,7 @@
 // through the stand-in server's room relay (stubs/Server/RoomRelay.cs) at 127.0.0.1, port of ALTADOR_SERVER
 // + 2. A reader thread queues what the relay says; the queue runs on the engine's main loop (BeforeUpdate).
 // The invitation screen invites the player named by ALTADOR_INVITE, or, when unset, auto-picks a waiting one.
+// Invitations come already accepted (shouldAutoAccept) when ALTADOR_AUTO_ACCEPT=1.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -211,7 +212,7 @@ namespace GooglePlayGames.Native.PInvoke
                 case "invitation":
                     if (platform.InvitationDelegate != null)
                     {
-                        platform.InvitationDelegate(new Invitation(words[1], new Participant(words[2], Decode(words[3]))), false);
+                        platform.InvitationDelegate(new Invitation(words[1], new Participant(words[2], Decode(words[3]))), Settings.AutoAccept);
                     }
                     break;
                 case "data":

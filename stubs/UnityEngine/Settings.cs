@@ -51,6 +51,12 @@ namespace UnityEngine
             get { return Environment.GetEnvironmentVariable("ALTADOR_INVITE"); }
         }
 
+        /// <summary>ALTADOR_AUTO_ACCEPT=1: invitations come already accepted (as from the Play Games notification).</summary>
+        public static bool AutoAccept
+        {
+            get { return Environment.GetEnvironmentVariable("ALTADOR_AUTO_ACCEPT") == "1"; }
+        }
+
         /// <summary>ALTADOR_OFFLINE=1: no internet.</summary>
         public static bool Offline
         {
