@@ -15,11 +15,14 @@ public class BonusTests : EngineTest
     /// <summary>Story matchmaking after three wins loads Bonus; then the combos are shown and the grid takes taps.</summary>
     static MatchControllerFunctions Bonus()
     {
+        // A player comes through the menu, which sets the platform up.
+        StartGame("Intro");
+        Assert.True(EngineLoop.RunUntil(() => AltaDor.Platform.Platform.IsPlatformInitialized(), 10));
         PuppyPlayerPrefs.Serialize("PlayerCharacterType", Type.Dinnamite);
         PlayerPrefs.SetString("Mode", "Offline");
         PlayerPrefs.SetString("TurnOrder", "First");
         PlayerPrefs.SetString("enemiesWon", ",Vinnie,Kassandra,XRaptor");
-        StartGame("SearchingMatch");
+        Game.Load("SearchingMatch");
         Assert.True(EngineLoop.RunUntil(() => EngineLoop.LoadedScene == "Bonus", 5));
         var match = Object.FindObjectOfType<MatchControllerFunctions>();
         Assert.True(EngineLoop.RunUntil(() => match.Playing && GameObject.Find(Tile + 24) != null, 12));

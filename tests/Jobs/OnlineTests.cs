@@ -42,9 +42,11 @@ public class OnlineTests : EngineTest
         EngineLoop.SleepPerFrame = 0;
     }
 
-    /// <summary>Forgets the static state a new process would not have (the platform, the online listener, the sign-in).</summary>
+    /// <summary>Forgets the static state a new process would not have (the platform and its log, the online listener, the sign-in).</summary>
     static void NewProcess()
     {
+        AltaDor.Log.LogTarget = AltaDor.LogTarget.GUI;
+        AltaDor.Log.DebugLevel = AltaDor.LogLevel.LogDebug;
         foreach (System.Type t in new[] { typeof(Platform), typeof(PlatformManager), typeof(MultiplayerOnlineListener) })
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
