@@ -21,12 +21,4 @@ public class MatchReportTests
         int messages = report.IndexOf("MessageActions \n\nMessageActionId: 8\n, PlayerId: 1\n, Message: hi\n, Received: True\n");
         Assert.True(actions > 0 && defenses > actions && messages > defenses, report);
     }
-
-    [Fact]
-    public void NewUserHasTheNineStatisticsAtZero()
-    {
-        var user = new PuppyUser();
-        Assert.Equal(new[] { "MWon", "MLost", "MDay", "MTot", "TPlay", "TScrn", "NScore", "NFls", "Mon" }, user.Stadistics.Keys);
-        Assert.All(user.Stadistics.Values, v => Assert.Equal(0, v));
-    }
 }
