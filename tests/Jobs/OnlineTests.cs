@@ -57,6 +57,10 @@ public class OnlineTests : EngineTest
         PlayGamesPlatform.Instance.SignOut();
     }
 
+    /// <summary>Runs the game until the condition holds: room events come in real time, so a loaded machine gets
+    /// four times the game time it would need.</summary>
+    static bool Until(Func<bool> condition, float seconds) { return EngineLoop.RunUntil(condition, seconds * 4); }
+
     /// <summary>The other player: a raw client of the room relay, speaking its line protocol.</summary>
     sealed class Peer : IDisposable
     {
@@ -91,7 +95,7 @@ public class OnlineTests : EngineTest
         public string[] Next(string kind)
         {
             string[] found = null;
-            Assert.True(EngineLoop.RunUntil(() =>
+            Assert.True(Until(() =>
             {
                 string[] line;
                 while (found == null && lines.TryDequeue(out line)) if (line[0] == kind) found = line;
@@ -121,7 +125,7 @@ public class OnlineTests : EngineTest
     static void SignedIn()
     {
         StartGame("Intro", "GooglePlay");
-        Assert.True(EngineLoop.RunUntil(() => Platform.IsPlatformInitialized() && UnityEngine.Object.FindObjectOfType<UserLoginManager>().firstLoginEnded, 10));
+        Assert.True(Until(() => Platform.IsPlatformInitialized() && UnityEngine.Object.FindObjectOfType<UserLoginManager>().firstLoginEnded, 10));
         Assert.True(Platform.MainUser.UserIsLogged());
     }
 
@@ -142,7 +146,7 @@ public class OnlineTests : EngineTest
         Platform.Multiplayer.MatchWithInvitation(new MultiplayerRoomProperties(2, 2, 4));
         if (aliceLeads)
         {
-            Assert.True(EngineLoop.RunUntil(() => started, 5));
+            Assert.True(Until(() => started, 5));
             bob.Send("quick", "4");
         }
         Assert.Equal(Bytes(1, 1), bob.NextData());
@@ -190,7 +194,7 @@ public class OnlineTests : EngineTest
         Assert.Equal("First", PlayerPrefs.GetString("TurnOrder"));
         bob.Data(Bytes(1, 5));
         Assert.Equal(Bytes(1, 5), bob.NextData());
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("MatchControllerOnline") != null, 5));
+        Assert.True(Until(() => GameObject.Find("MatchControllerOnline") != null, 5));
         Assert.Equal("Game", EngineLoop.LoadedScene);
     }
 
@@ -205,7 +209,7 @@ public class OnlineTests : EngineTest
         Click(Ui + "SelectCharacter/ConfirmButton");
 
         bob.Send("decline", bob.Next("invitation")[1]);
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find(Notice + "Title") != null, 5));
+        Assert.True(Until(() => GameObject.Find(Notice + "Title") != null, 5));
         Assert.Equal("No match found", Text(Notice + "Title"));
         Click(Notice + "Accept");
         Assert.Equal("Intro", EngineLoop.LoadedScene);
@@ -220,11 +224,11 @@ public class OnlineTests : EngineTest
         Click(Ui + "SelectCharacter/ConfirmButton");
 
         Environment.SetEnvironmentVariable("ALTADOR_OFFLINE", "1");
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("MatchMakingOnline/NoInternet") != null, 3));
+        Assert.True(Until(() => GameObject.Find("MatchMakingOnline/NoInternet") != null, 3));
         EngineLoop.Frame();
         Assert.Equal("Connection lost", Text("MatchMakingOnline/NoInternet"));
         Environment.SetEnvironmentVariable("ALTADOR_OFFLINE", null);
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("MatchMakingOnline/NoInternet") == null, 3));
+        Assert.True(Until(() => GameObject.Find("MatchMakingOnline/NoInternet") == null, 3));
 
         // Alice waits for a player; once she has left, the next one waits too instead of meeting her.
         Click("MatchMakingOnline/BackButton");
@@ -240,7 +244,7 @@ public class OnlineTests : EngineTest
         using Peer bob = OnlineGame("First");
         var match = UnityEngine.Object.FindObjectOfType<MatchControllerFunctions>();
         PlayerFighter alice = match.gameFighterGOP1.GetComponent<PlayerFighter>(), enemy = match.gameFighterGOP2.GetComponent<PlayerFighter>();
-        Assert.True(EngineLoop.RunUntil(() => match.Playing, 15));
+        Assert.True(Until(() => match.Playing, 15));
 
         // Bob's defense absorbs 2 of Alice's perfect turn (2 + 3 + 4 and two for the extra combos); he gets her attack.
         bob.Data(Defense(2));
@@ -249,28 +253,28 @@ public class OnlineTests : EngineTest
         foreach (int t in tiles.Concat(Enumerable.Range(0, 25).Except(tiles)).Take(10)) Game.Click(Game.Find(Ui + "Grid_Tiles/Grid/Tile(Clone)" + t));
         byte[] attack = bob.NextData();
         Assert.Equal("attack_combo3||||2|3|4", Encoding.Unicode.GetString(attack, 1, attack.Length - 1));
-        Assert.True(EngineLoop.RunUntil(() => enemy.LifePoints < life, 5));
+        Assert.True(Until(() => enemy.LifePoints < life, 5));
         Assert.Equal(life - 9, enemy.LifePoints);
 
         // Alice defends (a stop near the first bar's target) and Bob gets her defense; his attack goes through it.
         DefenseBar bar = match.defenseController.SlidersDefensa[0];
-        Assert.True(EngineLoop.RunUntil(() => bar.gameObject.activeInHierarchy && Vector3.Distance(bar.Target.transform.position, bar.MoverIdle.transform.position) < 0.5f, 10));
+        Assert.True(Until(() => bar.gameObject.activeInHierarchy && Vector3.Distance(bar.Target.transform.position, bar.MoverIdle.transform.position) < 0.5f, 10));
         Click("DefenseButton");
         byte[] defense = bob.NextData();
         Assert.Equal(4, defense[0]);
         Assert.Equal(alice.DefenseValue, BitConverter.ToSingle(defense, 1));
         Animator bobsFighter = match.gameFighterGOP2.GetComponent<Animator>();
-        Assert.True(EngineLoop.RunUntil(() => bobsFighter.currentState == "idle", 5));
+        Assert.True(Until(() => bobsFighter.currentState == "idle", 5));
         life = alice.LifePoints;
         float shield = alice.DefenseValue;
         bob.Data(Attack("attack1||||2|0|0"));
-        Assert.True(EngineLoop.RunUntil(() => alice.LifePoints < life, 5));
+        Assert.True(Until(() => alice.LifePoints < life, 5));
         Assert.Equal(life - (2 - shield), alice.LifePoints, 3);
 
         bob.Send("leave");
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("MatchControllerOnline/OnlineNotifications") != null, 5));
+        Assert.True(Until(() => GameObject.Find("MatchControllerOnline/OnlineNotifications") != null, 5));
         Assert.Equal("Your opponent left the match", Text("MatchControllerOnline/OnlineNotifications/Label"));
-        Assert.True(EngineLoop.RunUntil(() => EngineLoop.LoadedScene == "EndOfMatch", 15));
+        Assert.True(Until(() => EngineLoop.LoadedScene == "EndOfMatch", 15));
         Assert.Equal("Win", PlayerPrefs.GetString("Match_Result"));
         Assert.Equal(1, PlayerPrefs.GetInt("OnlineMatchesWon"));
         Assert.Equal(0, PlayerPrefs.GetInt("OnlineMatchesLost"));
@@ -284,9 +288,9 @@ public class OnlineTests : EngineTest
         alice.LifePoints = 1;
 
         bob.Data(Attack("attack1||||2|0|0"));
-        Assert.True(EngineLoop.RunUntil(() => PlayerPrefs.HasKey("XpGainedLastCombat"), 10));
+        Assert.True(Until(() => PlayerPrefs.HasKey("XpGainedLastCombat"), 10));
         bob.Data(Bytes(1, 7));
-        Assert.True(EngineLoop.RunUntil(() => EngineLoop.LoadedScene == "EndOfMatch", 15));
+        Assert.True(Until(() => EngineLoop.LoadedScene == "EndOfMatch", 15));
         Assert.Equal("Lose", PlayerPrefs.GetString("Match_Result"));
         Assert.Equal(0, PlayerPrefs.GetInt("TeethGained"));
         Assert.Equal(1, PlayerPrefs.GetInt("OnlineMatchesLost"));
@@ -303,7 +307,7 @@ public class OnlineTests : EngineTest
 
         Click("MatchControllerOnline/MessageButton");
         Click("MatchControllerOnline/MessageBackground/wellPlayed");
-        Assert.True(EngineLoop.RunUntil(() => stored.Count > before, 5));
+        Assert.True(Until(() => stored.Count > before, 5));
         Assert.Equal("wellPlayed", stored[before].Message);
         Assert.Equal((int)Type.Dinnamite, stored[before].PlayerId);
     }
@@ -320,7 +324,7 @@ public class OnlineTests : EngineTest
         bob.Send("invite", "4", Base64("Alice"));
         if (!autoAccept)
         {
-            Assert.True(EngineLoop.RunUntil(() => GameObject.Find(Notice + "Text") != null, 5));
+            Assert.True(Until(() => GameObject.Find(Notice + "Text") != null, 5));
             Assert.Equal("Bob invites you to an online match. Play?", Text(Notice + "Text"));
             Click(Notice + (accept ? "Accept" : "Cancel"));
         }
@@ -330,7 +334,7 @@ public class OnlineTests : EngineTest
             Assert.Equal("Intro", EngineLoop.LoadedScene);
             return;
         }
-        Assert.True(EngineLoop.RunUntil(() => EngineLoop.LoadedScene == "CharacterSelector", 5));
+        Assert.True(Until(() => EngineLoop.LoadedScene == "CharacterSelector", 5));
         EngineLoop.Frame();
         Assert.Equal("Online", PlayerPrefs.GetString("Mode"));
         Click(Ui + "SelectCharacter/ConfirmButton");
@@ -354,7 +358,7 @@ public class OnlineTests : EngineTest
         bob.Data(Bytes(1, 4));
         Assert.Equal(Bytes(1, 5), bob.NextData());
         bob.Data(Bytes(1, 5));
-        Assert.True(EngineLoop.RunUntil(() => completed, 2));
+        Assert.True(Until(() => completed, 2));
     }
 
     [Fact]
@@ -402,7 +406,7 @@ public class OnlineTests : EngineTest
 
         bob.Data(Attack(malformed));
         bob.Data(Attack("attack1||||2|0|0"));
-        Assert.True(EngineLoop.RunUntil(() => alice.LifePoints < life, 5));
+        Assert.True(Until(() => alice.LifePoints < life, 5));
         EngineLoop.Run(1);
         Assert.Equal(life - 2, alice.LifePoints);
     }
