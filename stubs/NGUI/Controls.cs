@@ -6,21 +6,14 @@ using UnityEngine;
 /// <summary>Lays its children out in cells from the top left, maxPerLine to a line (0: one line).</summary>
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement;
     public float cellWidth = 200;
     public float cellHeight = 200;
     public int maxPerLine;
-    public bool hideInactive;
 
     public List<Transform> GetChildList()
     {
         var list = new List<Transform>();
-        foreach (Transform t in transform)
-        {
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        }
+        foreach (Transform t in transform) list.Add(t);
         return list;
     }
 
@@ -38,8 +31,7 @@ public class UIGrid : MonoBehaviour
             int along = maxPerLine > 0 ? i % maxPerLine : i;
             int line = maxPerLine > 0 ? i / maxPerLine : 0;
             Vector3 p = list[i].localPosition;
-            if (arrangement == Arrangement.Horizontal) list[i].localPosition = new Vector3(along * cellWidth, -line * cellHeight, p.z);
-            else list[i].localPosition = new Vector3(line * cellWidth, -along * cellHeight, p.z);
+            list[i].localPosition = new Vector3(along * cellWidth, -line * cellHeight, p.z);
         }
     }
 }

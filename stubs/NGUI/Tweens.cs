@@ -21,7 +21,6 @@ public abstract class UITweener : MonoBehaviour
     float startAt;
 
     /// <summary>How far along the tween is, 0 (from) to 1 (to).</summary>
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); Sample(); } }
 
     void Update()
     {

@@ -13,7 +13,7 @@ namespace UnityEngine
 
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -30,7 +30,6 @@ namespace UnityEngine
                     {
                         if (pair.Key is MonoBehaviour) CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
                     }
-                    if (parent != null) copy.transform.SetParent(parent, false);
                 });
             }
             finally

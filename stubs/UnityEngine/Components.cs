@@ -9,19 +9,13 @@ namespace UnityEngine
 {
     public partial class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return Activator.CreateInstance<T>(); }
     }
 
     /// <summary>An orthographic camera: the screen's height spans 2 * orthographicSize world units.</summary>
     public partial class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public bool orthographic = true;
-        public float fieldOfView = 60;
-        public float depth;
-        public Color backgroundColor;
         public Rect rect = new Rect(0, 0, 1, 1);
-        public int cullingMask = -1;
 
         public static Camera main
         {
@@ -46,9 +40,6 @@ namespace UnityEngine
             return new Vector3((p.x - c.x) / UnitsPerPixel + Screen.width / 2f, (p.y - c.y) / UnitsPerPixel + Screen.height / 2f, p.z - c.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-        public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
-        public Vector3 WorldToViewportPoint(Vector3 p) { return ScreenToViewportPoint(WorldToScreenPoint(p)); }
         public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(p), Vector3.forward); }
     }
 
@@ -62,8 +53,6 @@ namespace UnityEngine
     {
         internal string stateName;
         public float length { get; internal set; }
-        public float normalizedTime { get; internal set; }
-        public bool IsName(string name) { return stateName == name || stateName.EndsWith("." + name); }
     }
 
     /// <summary>Plays named states: each lasts the length set in clipLengths (default 1 s). A state's clip sends
@@ -88,13 +77,10 @@ namespace UnityEngine
         public string currentState = "";
         float startedAt;
         int eventsSent;
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        /// <summary>Every state played and trigger set, in order (the host shows them).</summary>
+        /// <summary>Every state played, in order.</summary>
         public readonly List<string> history = new List<string>();
 
-        public void Play(string state) { Play(state, -1, 0); }
-        public void Play(string state, int layer) { Play(state, layer, 0); }
-        public void Play(string state, int layer, float normalizedTime)
+        public void Play(string state)
         {
             currentState = state;
             startedAt = Time.time;
@@ -125,24 +111,15 @@ namespace UnityEngine
                 }
             }
         }
-        public void CrossFade(string state, float duration) { Play(state); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             float length;
             if (!clipLengths.TryGetValue(currentState, out length)) length = defaultLength;
             float elapsed = (Time.time - startedAt) * speed;
-            return new AnimatorStateInfo { stateName = currentState, length = length, normalizedTime = length > 0 ? elapsed / length : 1 };
+            return new AnimatorStateInfo { stateName = currentState, length = length };
         }
 
-        public void SetTrigger(string name) { parameters[name] = true; history.Add(name); }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
-        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0; }
     }
 
     public partial class Texture : Object
@@ -165,24 +142,10 @@ namespace UnityEngine
             return block;
         }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-        public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
         public void Apply() { }
     }
 
-    public partial class Sprite : Object
-    {
-        public Texture2D texture;
-        public Rect rect;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name };
-        }
-    }
-
-    public partial class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
+    public partial class Sprite : Object { }
 
     public partial class Material : Object
     {
@@ -190,12 +153,6 @@ namespace UnityEngine
         public Color color = Color.white;
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0; }
-        public Texture mainTexture;
-        public Shader shader;
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
-        public void SetColor(string name, Color value) { color = value; }
-        public Color GetColor(string name) { return color; }
     }
 
     public partial struct Bounds
@@ -214,72 +171,53 @@ namespace UnityEngine
     public partial class Renderer : Component
     {
         public bool enabled = true;
-        public Material material = new Material((Shader)null);
-        public Material sharedMaterial;
-        public string sortingLayerName = "Default";
+        public Material material = new Material();
         public int sortingOrder;
         public int sortingLayerID;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
     public partial class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public partial class MeshRenderer : Renderer { }
-
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public partial class TextMesh : Component
     {
         public string text = "";
         public Color color = Color.white;
-        public int fontSize;
-        public TextAnchor anchor;
     }
 
     public partial class GUIText : Behaviour
     {
-        public Material material = new Material((Shader)null);
+        public Material material = new Material();
         public string text = "";
         public Color color = Color.white;
     }
 
     public partial class AudioClip : Object
     {
-        public float length;
     }
 
     public partial class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
-        public float pitch = 1;
-        public bool mute, loop, playOnAwake = true;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { }
     }
 
     public partial class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float gravityScale = 1;
-        public bool isKinematic;
-        public void AddForce(Vector2 force) { velocity += force; }
     }
 
-    /// <summary>A 2D collider's bounds are its size (or radius) around its object's position.</summary>
+    /// <summary>A 2D collider's bounds are its size around its object's position.</summary>
     public abstract partial class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
         internal abstract Vector2 Extents { get; }
         public Bounds bounds
         {
@@ -297,12 +235,6 @@ namespace UnityEngine
     {
         public Vector2 size = Vector2.one;
         internal override Vector2 Extents { get { return size / 2; } }
-    }
-
-    public partial class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override Vector2 Extents { get { return new Vector2(radius, radius); } }
     }
 
     public partial struct RaycastHit
@@ -355,8 +287,7 @@ namespace UnityEngine
     /// <summary>Rays hit the colliders whose bounds hold their origin (a tap on a 2D scene).</summary>
     public static partial class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, Mathf.Infinity); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
         {
             return new RaycastHit2D { collider = OverlapPoint(origin), point = origin };
         }

@@ -17,7 +17,7 @@ namespace UnityEngine
         static int deferWake;
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour owner, string method, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
+        static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, Func<Object>> resources = new Dictionary<string, Func<Object>>();
@@ -39,7 +39,6 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action builder) { scenes[name] = builder; }
         public static void RegisterResource(string path, Func<Object> builder) { resources[path] = builder; }
-        public static bool HasScene(string name) { return scenes.ContainsKey(name); }
         /// <summary>A scene's build index is its place in the order the host registered them.</summary>
         internal static string SceneName(int index) { return scenes.Keys.ElementAt(index); }
 
@@ -183,7 +182,7 @@ namespace UnityEngine
             if (mb != null)
             {
                 Disable(mb, true);
-                CancelInvokes(mb, null);
+                CancelInvokes(mb);
                 if (mb.awoken) mb.CallByName("OnDestroy", null);
                 behaviours.Remove(mb);
             }
@@ -240,7 +239,7 @@ namespace UnityEngine
                     continue;
                 }
                 object current = top.Current;
-                if (current is IEnumerator && !(current is CustomYieldInstruction))
+                if (current is IEnumerator)
                 {
                     c.routines.Push((IEnumerator)current);
                     continue;
@@ -259,7 +258,6 @@ namespace UnityEngine
             if (endOfFrame) return false;
             if (w is WaitForSeconds) return Time.time >= c.resumeAt;
             if (w is Coroutine && w != c) return ((Coroutine)w).done;
-            if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
             if (w is WWW) return ((WWW)w).isDone;
             if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
             return FrameCount > c.yieldFrame;
@@ -273,19 +271,14 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
-            invokes.Add((owner, method, Time.time + delay, repeat));
+            invokes.Add((owner, method, Time.time + delay));
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
+        static void CancelInvokes(MonoBehaviour owner)
         {
-            invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method));
+            invokes.RemoveAll(i => i.owner == (object)owner);
         }
 
         static bool Runs(MonoBehaviour mb)
@@ -318,7 +311,6 @@ namespace UnityEngine
             {
                 invokes.Remove(i);
                 if (i.owner.destroyed) continue;
-                if (i.repeat > 0) invokes.Add((i.owner, i.method, i.at + i.repeat, i.repeat));
                 i.owner.CallByName(i.method, null);
             }
             RunCoroutines(false);

@@ -23,8 +23,6 @@ namespace UnityEngine
     public partial class UnityException : Exception { public UnityException(string message) : base(message) { } }
     public partial class Collision { public Collider collider; }
 
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-
     public partial struct Keyframe
     {
         public float time, value;
@@ -63,12 +61,6 @@ namespace UnityEngine
         public FontStyle fontStyle;
     }
 
-    public partial class GUIContent
-    {
-        public string text;
-        public GUIContent(string text) { this.text = text; }
-    }
-
     /// <summary>Immediate-mode GUI: what OnGUI draws is kept for the frame (the host shows it); a button
     /// answers true in the frame the mouse goes down inside it (GUI y runs from the top).</summary>
     public static partial class GUI
@@ -93,20 +85,11 @@ namespace UnityEngine
         }
 
         public static void Label(Rect r, string text) { Draw(r, "label \"" + text + "\""); }
-        public static void Label(Rect r, string text, GUIStyle style) { Label(r, text); }
-        public static void Label(Rect r, Texture image) { Draw(r, "image " + (image == null ? "" : image.name)); }
         public static bool Button(Rect r, string text) { Draw(r, "button \"" + text + "\""); return Clicked(r); }
-        public static bool Button(Rect r, string text, GUIStyle style) { return Button(r, text); }
-        public static bool Button(Rect r, Texture image) { Draw(r, "button " + (image == null ? "" : image.name)); return Clicked(r); }
-        public static bool Button(Rect r, Texture image, GUIStyle style) { return Button(r, image); }
+        public static bool Button(Rect r, Texture image, GUIStyle style) { Draw(r, "button " + (image == null ? "" : image.name)); return Clicked(r); }
         public static int SelectionGrid(Rect r, int selected, Texture[] images, int xCount, GUIStyle style)
         {
             Draw(r, "grid of " + images.Length);
-            return selected;
-        }
-        public static int SelectionGrid(Rect r, int selected, string[] texts, int xCount)
-        {
-            Draw(r, "grid " + string.Join(",", texts));
             return selected;
         }
     }
@@ -118,10 +101,7 @@ namespace UnityEngine
         public IntPtr GetRawClass() { return IntPtr.Zero; }
         public IntPtr GetRawObject() { return IntPtr.Zero; }
         public void Call(string method, params object[] args) { }
-        public T Call<T>(string method, params object[] args) { return default(T); }
         public T CallStatic<T>(string method, params object[] args) { return default(T); }
-        public void CallStatic(string method, params object[] args) { }
-        public T GetStatic<T>(string field) { return default(T); }
         public void Dispose() { }
     }
 
@@ -148,13 +128,10 @@ namespace UnityEngine
 namespace UnityEngine.Events
 {
     [Serializable]
+    /// <summary>The inspector's persistent calls; the host's scenes wire none.</summary>
     public partial class UnityEvent
     {
-        readonly List<Action> listeners = new List<Action>();
-        public void AddListener(Action call) { listeners.Add(call); }
-        public void RemoveListener(Action call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
+        public void Invoke() { }
     }
 }
 

@@ -14,26 +14,18 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float timeScale = 1;
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float fixedDeltaTime = EngineLoop.Step;
+        public static float realtimeSinceStartup { get { return time; } }
         public static int frameCount { get { return EngineLoop.FrameCount; } }
 
         internal static void Advance(float step)
         {
-            unscaledDeltaTime = step;
-            unscaledTime += step;
-            deltaTime = step * timeScale;
-            time += deltaTime;
+            deltaTime = step;
+            time += step;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0;
-            timeScale = 1;
+            time = deltaTime = 0;
         }
     }
 
@@ -41,18 +33,13 @@ namespace UnityEngine
     {
         public static int width = 1280;
         public static int height = 720;
-        public static float dpi = 160;
         public static int sleepTimeout;
-        public static bool fullScreen = true;
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
-
-    public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public interface ILogger
     {
@@ -72,7 +59,6 @@ namespace UnityEngine
         }
 
         public static readonly ILogger logger = new Logger();
-        public static bool isDebugBuild { get { return true; } }
         public static bool Quiet;
 
         static void Write(string prefix, object message)
@@ -81,25 +67,17 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
         public static void LogError(object message)
         {
             EngineLoop.Errors.Add(Convert.ToString(message));
             Write("Error: ", message);
         }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e)
         {
             EngineLoop.Errors.Add(e.ToString());
             Write("Exception: ", e);
         }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void Break() { }
     }
 
     /// <summary>Kept in the file "playerprefs.txt" of the data folder; written by Save and on quit.</summary>
@@ -180,47 +158,24 @@ namespace UnityEngine
                 return File.ReadAllText(path).Trim();
             }
         }
-        public static string deviceModel { get { return "Host"; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }
 
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20,
-        PS4 = 25, XboxOne = 27, tvOS = 31, Switch = 32
-    }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
-        Hungarian = 18
-    }
+    public enum SystemLanguage { English }
 
     public static partial class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static string version { get { return "1.4.0"; } }
-        public static int targetFrameRate = 30;
-        public static bool runInBackground;
         public static string loadedLevelName { get { return EngineLoop.LoadedScene; } }
         public static string persistentDataPath { get { return Settings.DataFolder; } }
-        public static string dataPath { get { return Settings.DataFolder; } }
         public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static NetworkReachability internetReachability
         {
             get { return Settings.Offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
-        /// <summary>URLs the game opened (the host prints them).</summary>
-        public static readonly List<string> OpenedUrls = new List<string>();
 
         public static void LoadLevel(string name) { EngineLoop.LoadScene(name); }
         public static void LoadLevel(int index) { EngineLoop.LoadScene(EngineLoop.SceneName(index)); }
@@ -228,7 +183,6 @@ namespace UnityEngine
         public static void Quit() { EngineLoop.Quit(); }
         public static void OpenURL(string url)
         {
-            OpenedUrls.Add(url);
             Debug.Log("OpenURL " + url);
         }
     }
@@ -277,6 +231,5 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
         public static Object Load(string path, Type type) { Object o = Load(path); return type.IsInstanceOfType(o) ? o : null; }
-        public static void UnloadUnusedAssets() { }
     }
 }

@@ -39,8 +39,6 @@ namespace UnityEngine.SocialPlatforms
 
 namespace UnityEngine.SocialPlatforms.GameCenter
 {
-    /// <summary>Named only by a using directive (iOS); never used here.</summary>
-    public class GameCenterPlatform
-    {
-    }
+    // GameCenterPlatformManager names this namespace; it uses none of its types.
+    internal static class Namespace { }
 }
