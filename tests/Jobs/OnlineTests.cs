@@ -129,6 +129,16 @@ public class OnlineTests : EngineTest
         Assert.True(Platform.MainUser.UserIsLogged());
     }
 
+    /// <summary>The relay reads each hello on its own thread: an invitation waits until it knows the invitee.</summary>
+    static void RelayKnows(string name)
+    {
+        object Relay(string field) => typeof(StandIn.RoomRelay).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Assert.True(SpinWait.SpinUntil(() =>
+        {
+            lock (Relay("gate")) return ((System.Collections.IList)Relay("players")).Cast<object>().Any(p => (string)p.GetType().GetField("Name").GetValue(p) == name);
+        }, 5000));
+    }
+
     /// <summary>Alice signed in and in a room with Bob (the first to wait leads); Alice's handshake is read.</summary>
     static Peer Room(bool aliceLeads)
     {
@@ -205,6 +215,7 @@ public class OnlineTests : EngineTest
         Environment.SetEnvironmentVariable("ALTADOR_INVITE", "Bob");
         SignedIn();
         using var bob = new Peer("Bob");
+        RelayKnows("Bob");
         Click(Ui + "FightPanel/Online");
         Click(Ui + "SelectCharacter/ConfirmButton");
 
@@ -321,6 +332,7 @@ public class OnlineTests : EngineTest
         if (autoAccept) Environment.SetEnvironmentVariable("ALTADOR_AUTO_ACCEPT", "1");
         SignedIn();
         using var bob = new Peer("Bob");
+        RelayKnows("Alice");
         bob.Send("invite", "4", Base64("Alice"));
         if (!autoAccept)
         {
