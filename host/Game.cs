@@ -26,7 +26,7 @@ namespace Host
 
     public static class Game
     {
-        public const string Help = "click <path> | tap <x> <y> | swipe left|right | key <KeyCode> | axis <name> <value> | "
+        public const string Help = "click <path> | tap <x> <y> | swipe left|right | key <KeyCode> | "
             + "input <path> <text> | select <path> <value> | wait <seconds> | show | prefs | scene | quit";
 
         /// <summary>"Dummy" or "GooglePlay": the platform types the Intro's PlatformManager creates.</summary>
@@ -119,9 +119,6 @@ namespace Host
                     Input.FeedKey(key, true);
                     EngineLoop.Frame();
                     Input.FeedKey(key, false);
-                    return Settle();
-                case "axis":
-                    Input.FeedAxis(args[0], Number(args[1]));
                     return Settle();
                 case "input":
                     UIInput input = FindWithValue(args, out string text).GetComponent<UIInput>();

@@ -13,7 +13,7 @@ public class AndroidBackScene : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		if(Input.GetKey(KeyCode.Escape))
+		if(Input.GetKeyUp(KeyCode.Escape))
 		{
 			if(SceneToLoad == "__QUIT__")
 			{

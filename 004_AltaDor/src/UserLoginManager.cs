@@ -1,8 +1,9 @@
 /*
- * Logs the platform's main user in at menu start-up. Once the platform answers, a logged-in user's
- * save is read through SaveGameFunctions and a successful read is loaded into PlayerPrefs. The first
- * login is marked ended after the read, or at once when the login fails or saves are not enabled, so
- * GameInitializations never waits on it forever.
+ * Logs the platform's main user in at menu start-up. Once the platform answers at the run's first
+ * login, a logged-in user's save is read through SaveGameFunctions and a successful read is loaded
+ * into PlayerPrefs; later visits to the menu keep PlayerPrefs as they are. The login is marked ended
+ * after the read, or at once when there is nothing to read, so GameInitializations never waits on it
+ * forever.
  */
 using UnityEngine;
 using AltaDor.Platform;
@@ -10,6 +11,8 @@ using AltaDor.Platform;
 public class UserLoginManager : MonoBehaviour
 {
     public bool firstLoginEnded = false;
+    // Set when the run's first login has ended: the save game is read only then.
+    private static bool runFirstLoginDone = false;
 
     public void Login()
     {
@@ -22,12 +25,13 @@ public class UserLoginManager : MonoBehaviour
     private void OnUserLoggedIn(string userId)
     {
         Platform.OnUserLoggedIn -= OnUserLoggedIn;
-        if (!Platform.MainUser.UserIsLogged() || Platform.SaveGame == null)
+        if (runFirstLoginDone || !Platform.MainUser.UserIsLogged() || Platform.SaveGame == null)
         {
-            Log.Warn("Login ended without reading the save game");
-            firstLoginEnded = true;
+            if (!runFirstLoginDone) Log.Warn("Login ended without reading the save game");
+            runFirstLoginDone = firstLoginEnded = true;
             return;
         }
+        runFirstLoginDone = true;
         Platform.OnSaveDataRead -= OnSaveDataRead;
         Platform.OnSaveDataRead += OnSaveDataRead;
         SaveGameFunctions.LoadPlayerPrefsFromCloud();

@@ -127,8 +127,14 @@ public class MenuTests : EngineTest
         Assert.Equal("OhMyTeeth", PlayerPrefs.GetString("Difficulty"));
         Assert.Equal("CharacterSelector", EngineLoop.LoadedScene);
 
-        MenuControllerPersistent.instance.lastMenu = "MainMenuPanel";
-        Game.Load("Intro");
+        // One press, one step: the selector goes back to the last panel, the tutorial to the main menu, which quits.
+        Game.Run("key Escape");
+        Click("UI Root/Camera/HistoryPanel/Back");
+        Click("UI Root/Camera/FightPanel/Back");
+        Click("UI Root/Camera/MainMenuPanel/Tutorial");
+        Assert.Equal("Tutorial", EngineLoop.LoadedScene);
+        Game.Run("key Escape");
+        Assert.False(EngineLoop.QuitRequested);
         Assert.NotNull(GameObject.Find("UI Root/Camera/MainMenuPanel"));
         Assert.Null(GameObject.Find("UI Root/Camera/IntroPanel"));
         Game.Run("key Escape");

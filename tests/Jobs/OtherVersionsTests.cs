@@ -1,5 +1,5 @@
-// J34 to J37: the classes of other versions, run by their own callers on the engine stand-in (nothing in this
-// version calls them, so no scene of the host holds them).
+// J34 to J37: the classes of other versions, run by their own callers on the engine stand-in (no menu or route of this
+// version leads to them, so no scene of the host holds them).
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -28,10 +28,10 @@ public class PlatformServicesTests : EngineTest
         base.Dispose();
     }
 
-    /// <summary>Forgets the static state a new process would not have (the platform, teeth, the Play Games sign-in).</summary>
+    /// <summary>Forgets the static state a new process would not have (the platform, its first login, teeth, the Play Games sign-in).</summary>
     static void NewProcess()
     {
-        foreach (Type t in new[] { typeof(Platform), typeof(PlatformManager) })
+        foreach (Type t in new[] { typeof(Platform), typeof(PlatformManager), typeof(UserLoginManager) })
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             {
@@ -92,7 +92,7 @@ public class PlatformServicesTests : EngineTest
         if (platform == "Dummy")
         {
             Assert.Equal(1, Platform.Achievements.achievements[(int)Achievements.Complete1000Attacks].incrementalValue);
-            Assert.True(PlayerPrefs.HasKey("AchDummyIncCountperfect_one_turn"));
+            Assert.True(Platform.IsAchievementUnlocked(Achievements.PerfectOneTurn));
             Assert.Contains("Platform [Dummy]: ReportScore()", log.ToString());
             Assert.Contains("Platform [Dummy]: ShowAchievements()", log.ToString());
             Assert.Contains("Platform [Dummy]: ShowAllLeaderboards()", log.ToString());
@@ -102,6 +102,7 @@ public class PlatformServicesTests : EngineTest
             string store = File.ReadAllText(Path.Combine(Settings.DataFolder, "playgames", PlayGamesPlatform.Instance.GetUserId() + ".txt"));
             Assert.Contains("achievement\tACHIEVEMENT_ID_PLACEHOLDER_2\t100\t0", store);
             Assert.Contains("achievement\tACHIEVEMENT_ID_PLACEHOLDER_10\t0\t1", store);
+            Assert.Contains("achievement\tACHIEVEMENT_ID_PLACEHOLDER_9\t0\t1", store);
             Assert.Contains("score\tLEADERBOARD_ID_PLACEHOLDER_2\t7", store);
             Assert.Contains("Play Games achievements: ", log.ToString());
             Assert.Contains("Play Games leaderboards: ", log.ToString());

@@ -63,10 +63,14 @@ public class SelectionTests : EngineTest
     }
 
     [Fact]
-    public void UnspentLevelsAreSpentAndSaved()
+    public void UnspentLevelsAreSpentAndKeptBackInTheMenu()
     {
         PlayerPrefs.SetString("Dinnamite", "0,0,0,3,1,0,True,0");
-        StartGame("CharacterSelector");
+        StartGame("Intro");
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find(Ui + "LoadingPanel") == null, 5));
+        // The save a match end writes, with the levels still unspent.
+        SaveGameFunctions.SavePlayerPrefsToCloud();
+        Game.Load("CharacterSelector");
         Game.Run("wait 0.5");
         Assert.Equal("x 2", Text(Ui + "Upgrade/PointsAvailable"));
 
@@ -76,6 +80,10 @@ public class SelectionTests : EngineTest
         Assert.Equal("1,0,1,3,3,0,True,0", PlayerPrefs.GetString("Dinnamite"));
         Assert.Equal("", Text(Ui + "Upgrade/PointsAvailable"));
         Assert.Equal(Color.green, Game.Find(Ui + "Upgrade/AttackBar").transform.GetChild(5).GetComponent<UISprite>().color);
+
+        Game.Run("click " + Ui + "BackButton");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.LoadedScene == "Intro" && GameObject.Find(Ui + "LoadingPanel") == null, 5));
+        Assert.Equal("1,0,1,3,3,0,True,0", PlayerPrefs.GetString("Dinnamite"));
     }
 
     [Fact]

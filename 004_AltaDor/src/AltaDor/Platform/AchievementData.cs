@@ -1,7 +1,8 @@
 /*
  * The achievements table for the AltaDor.Platform layer, in Achievements enum order. It is read from
  * PlatformTools.AchievementData, so both platform layers share one list of names, goals and Play
- * Games ids (the id becomes ApiId).
+ * Games ids (the id becomes ApiId). The one-turn feats, which this version's match increments, get
+ * a goal of one.
  */
 using Achievement = AltaDor.Platform.Internal.Achievement;
 
@@ -15,7 +16,8 @@ namespace AltaDor.Platform
             Achievement[] achievements = new Achievement[table.Length];
             for (int i = 0; i < table.Length; i++)
             {
-                achievements[i] = new Achievement(table[i].name, table[i].incrementalMaxValue);
+                bool oneTurnFeat = i == (int)Achievements.FailAllOneTurn || i == (int)Achievements.PerfectOneTurn;
+                achievements[i] = new Achievement(table[i].name, oneTurnFeat ? 1 : table[i].incrementalMaxValue);
                 achievements[i].ApiId = table[i].googlePlayId;
             }
             return achievements;
