@@ -44,6 +44,18 @@ public abstract class EngineTest : IDisposable
         Environment.SetEnvironmentVariable("ALTADOR_SERVER", "127.0.0.1:" + ServerPort);
     }
 
+    /// <summary>Forgets the static fields of these types, as a new process would not have them.</summary>
+    protected static void ForgetStatics(params Type[] types)
+    {
+        foreach (Type t in types)
+        {
+            foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            {
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+            }
+        }
+    }
+
     protected static int FreePorts()
     {
         var random = new System.Random();

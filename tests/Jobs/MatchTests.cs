@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using AltaDor.Platform;
 using Host;
 using UnityEngine;
@@ -21,13 +20,7 @@ public class MatchTests : EngineTest
     public MatchTests()
     {
         // Static state a new process would not have: the platform, the teeth, another test's language.
-        foreach (System.Type t in new[] { typeof(Platform), typeof(PlatformManager) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!f.IsLiteral) f.SetValue(null, null);
-            }
-        }
+        ForgetStatics(typeof(Platform), typeof(PlatformManager));
         StoreVirtualizer.setTeeth(0);
         Localization.language = "English";
     }

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Reflection;
 using System.Threading.Tasks;
 using AltaDor.Platform;
 using Host;
@@ -16,13 +15,7 @@ public class MenuTests : EngineTest
     public MenuTests()
     {
         // What a new process would not have: the platform, the last menu, the version checks.
-        foreach (Type t in new[] { typeof(Platform), typeof(PlatformManager) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!f.IsLiteral) f.SetValue(null, null);
-            }
-        }
+        ForgetStatics(typeof(Platform), typeof(PlatformManager));
         MenuControllerPersistent.instance.lastMenu = null;
         GameConstants.VersionChecked = GameConstants.OnlineVersionChecked = GameConstants.UpdateNeeded = false;
         StoreVirtualizer.setTeeth(0);

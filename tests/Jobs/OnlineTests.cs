@@ -47,13 +47,7 @@ public class OnlineTests : EngineTest
     {
         AltaDor.Log.LogTarget = AltaDor.LogTarget.GUI;
         AltaDor.Log.DebugLevel = AltaDor.LogLevel.LogDebug;
-        foreach (System.Type t in new[] { typeof(Platform), typeof(PlatformManager), typeof(MultiplayerOnlineListener) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!f.IsLiteral) f.SetValue(null, null);
-            }
-        }
+        ForgetStatics(typeof(Platform), typeof(PlatformManager), typeof(MultiplayerOnlineListener));
         PlayGamesPlatform.Instance.SignOut();
     }
 

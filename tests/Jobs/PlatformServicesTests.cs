@@ -31,13 +31,7 @@ public class PlatformServicesTests : EngineTest
     /// <summary>Forgets the static state a new process would not have (the platform, its first login, teeth, the Play Games sign-in).</summary>
     static void NewProcess()
     {
-        foreach (Type t in new[] { typeof(Platform), typeof(PlatformManager), typeof(UserLoginManager) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!f.IsLiteral) f.SetValue(null, null);
-            }
-        }
+        ForgetStatics(typeof(Platform), typeof(PlatformManager), typeof(UserLoginManager));
         PlayGamesPlatform.Instance.SignOut();
         StoreVirtualizer.setTeeth(0);
     }

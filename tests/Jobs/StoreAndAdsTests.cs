@@ -16,13 +16,7 @@ public class StoreAndAdsTests : EngineTest
     public StoreAndAdsTests()
     {
         // What a new process would not have: the platform, the IAP manager and its handlers, the video handlers.
-        foreach (Type t in new[] { typeof(Platform), typeof(PlatformManager), typeof(PlatformIAPManager), typeof(Chartboost) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
-            }
-        }
+        ForgetStatics(typeof(Platform), typeof(PlatformManager), typeof(PlatformIAPManager), typeof(Chartboost));
         StoreVirtualizer.setTeeth(0);
         PlayerPrefs.SetInt("ReturningPlayer", 1);
         MenuControllerPersistent.instance.lastMenu = "MainMenuPanel";
