@@ -28,7 +28,7 @@ namespace PuppyBackend
                     }
                     else
                     {
-                        _instance.Connect(Host, Port);
+                        _instance = new TcpClient(Host, Port);
                     }
                 }
                 return _instance;

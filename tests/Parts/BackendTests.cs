@@ -13,7 +13,9 @@ public class BackendTests : EngineTest
     public void SilentLoginGivesTheSameUserForTheDevice()
     {
         StartServer();
-        var users = new GameObject("Backend").AddComponent<PuppyUsers>();
+        var backend = new GameObject("Backend");
+        backend.AddComponent<PuppyBackend.Util.ScriptManager>();
+        var users = backend.AddComponent<PuppyUsers>();
         bool? first = null, second = null;
 
         users.SilentAuthenticate(ok => first = ok);
@@ -41,6 +43,32 @@ public class BackendTests : EngineTest
     }
 
     [Fact]
+    public void LoginAnsweredByAnErrorPageCallsBackFalse()
+    {
+        int port = FreePorts();
+        var listener = new System.Net.HttpListener();
+        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        listener.Start();
+        listener.BeginGetContext(r =>
+        {
+            var context = listener.EndGetContext(r);
+            byte[] page = System.Text.Encoding.UTF8.GetBytes("<html><body>Bad Gateway</body></html>");
+            context.Response.StatusCode = 502;
+            context.Response.OutputStream.Write(page, 0, page.Length);
+            context.Response.Close();
+        }, null);
+        System.Environment.SetEnvironmentVariable("ALTADOR_SERVER", "127.0.0.1:" + port);
+        var users = new GameObject("Backend").AddComponent<PuppyUsers>();
+        bool? result = null;
+
+        users.SilentAuthenticate(ok => result = ok);
+
+        Assert.True(EngineLoop.RunUntil(() => result != null, 5));
+        Assert.False(result.Value);
+        listener.Stop();
+    }
+
+    [Fact]
     public void CreatedEntityComesBack()
     {
         StartServer();
@@ -60,5 +88,8 @@ public class BackendTests : EngineTest
         TcpClient client = TcpClientSingleton.Client;
         Assert.True(client.Connected);
         Assert.Same(client, TcpClientSingleton.Client);
+
+        client.Close();
+        Assert.True(TcpClientSingleton.Client.Connected);
     }
 }

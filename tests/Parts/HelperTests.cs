@@ -33,6 +33,7 @@ public class HelperTests : EngineTest
         Assert.Equal(new Rect(Screen.width / 10f, Screen.height / 4f, Screen.width / 2f, Screen.height), PuppyGUI.PercentageRect(10, 25, 50, 100));
         Assert.Equal(new Vector3(0, 0, 10), camera.ScreenPercentToWorldPoint(50, 50, 10));
         Assert.Equal(Screen.width / 2f, Zaltavex.PuppyScreen.PuppyScreen.WidthAsWorldPoint(100));
+        Assert.Equal(Screen.height / 2f, Zaltavex.PuppyScreen.PuppyScreen.HeightAsWorldPoint(100));
     }
 
     [Fact]

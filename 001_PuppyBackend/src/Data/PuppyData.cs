@@ -21,10 +21,10 @@ namespace PuppyBackend.Data
         {
             SendToServer(entity, "CreateEntity", collectionName, response =>
             {
-                onCompleteSuccess(response);
+                if (onCompleteSuccess != null) onCompleteSuccess(response);
             }, response =>
             {
-                onCompleteError(response);
+                if (onCompleteError != null) onCompleteError(response);
             }
             );
         }
@@ -33,10 +33,10 @@ namespace PuppyBackend.Data
         {
             SendToServer(entity, "UpdateEntity", collectionName, response =>
             {
-                onCompleteSuccess(response);
+                if (onCompleteSuccess != null) onCompleteSuccess(response);
             }, response =>
             {
-                onCompleteError(response);
+                if (onCompleteError != null) onCompleteError(response);
             }
             );
         }

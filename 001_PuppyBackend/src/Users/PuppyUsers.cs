@@ -25,7 +25,8 @@ namespace PuppyBackend.Users
 
         void Awake()
         {
-            if (gameObject.GetComponent<DataManager>() == null)
+            _manager = gameObject.GetComponent<DataManager>();
+            if (_manager == null)
             {
                 _manager = gameObject.AddComponent<DataManager>();
             }

@@ -41,7 +41,7 @@ namespace PuppyBackend.Util
         /// <param name="onCompleteError">Accion a realizar en caso de error</param>
         public void GetResponseOnCallback(string data, Action<object> onCompleteSuccess = null, Action<object> onCompleteError = null)
         {
-            StartCoroutine(this.ResponseCorutine(data, dt => onCompleteSuccess(dt), dt => onCompleteError(dt)));
+            StartCoroutine(this.ResponseCorutine(data, dt => { if (onCompleteSuccess != null) onCompleteSuccess(dt); }, dt => { if (onCompleteError != null) onCompleteError(dt); }));
         }
 
         private IEnumerator ResponseCorutine(string data, Action<object> onCompleteSuccess, Action<object> onCompleteError)
@@ -88,6 +88,7 @@ namespace PuppyBackend.Util
             catch (Exception ex)
             {
                 Debug.Log("Server connection exception " + ex.Message);
+                onCompleteError("fail");
             }
         }
     }

@@ -17,7 +17,7 @@ namespace Zaltavex.PuppyScreen
 
         public static float HeightAsWorldPoint(float percentage)
         {
-            return UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(Screen.height * percentage / 100, 0, 0)).y;
+            return UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height * percentage / 100, 0)).y;
         }
 
         public static float WidthAsWorldPoint(float percentage)
