@@ -17,6 +17,8 @@ public class AdsController : MonoBehaviour, IInterstitialAdListener, ISkippableV
 
 	private bool alreadyShown = false;
 
+	private bool interstitialPending = false;
+
 	public bool ShowAdsOnScene = true;
 
 	#region VideoInterface
@@ -71,6 +73,8 @@ public class AdsController : MonoBehaviour, IInterstitialAdListener, ISkippableV
 	{
 		Log.Debug("Show insterstitial called");
 
+		interstitialPending = true;
+
 		int showAds = PlayerPrefs.GetInt ("showAds", 1);
 
 		if (showAds == 1 && ShowAdsOnScene && Application.internetReachability != NetworkReachability.NotReachable) 
@@ -103,9 +107,19 @@ public class AdsController : MonoBehaviour, IInterstitialAdListener, ISkippableV
 
 	private void InterstitialEnded()
 	{
+		if (!interstitialPending)
+		{
+			return;
+		}
+
+		interstitialPending = false;
+
 		Log.Debug ("Interstitial Ended");
 
-		OnInstertitialEnded ();
+		if (OnInstertitialEnded != null)
+		{
+			OnInstertitialEnded ();
+		}
 	}
 
     public void onInterstitialLoaded() 
@@ -123,6 +137,8 @@ public class AdsController : MonoBehaviour, IInterstitialAdListener, ISkippableV
     public void onInterstitialShown() 
 	{
 		Log.Debug ("Interstitial shown");
+
+		interstitialPending = true;
     }
 
     public void onInterstitialClosed() 

@@ -15,7 +15,7 @@ public class AnimationAlerter : MonoBehaviour
 	{
 		if (Application.loadedLevelName.Equals ("Game") || Application.loadedLevelName.Equals ("Bonus") || Application.loadedLevelName.Equals ("Anims"))
 		{
-			_timeBefore = _timeAfter = 0;
+			_timeBefore = _timeAfter = Time.realtimeSinceStartup;
 
 			gameFighterPivot = gameObject.transform.parent.gameObject;
 			gameOpponentPivot = gameFighterPivot.GetComponent<OpponentRef> ().gameFighterOpponetPivot;

@@ -55,7 +55,7 @@ public class CharacterLevelUpgrader : MonoBehaviour {
         }
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         if (swipeController != null)
         {
@@ -126,6 +126,12 @@ public class CharacterLevelUpgrader : MonoBehaviour {
             AttackButton.GetComponent<UISprite>().spriteName = UpgradeUnavailableSpriteName;
             DefenseButton.GetComponent<UISprite>().spriteName = UpgradeUnavailableSpriteName;
             LifeButton.GetComponent<UISprite>().spriteName = UpgradeUnavailableSpriteName;
+            AttackButton.GetComponent<Collider2D>().enabled = false;
+            DefenseButton.GetComponent<Collider2D>().enabled = false;
+            LifeButton.GetComponent<Collider2D>().enabled = false;
+            AttackAvailable.SetActive(false);
+            DefenseAvailable.SetActive(false);
+            LifeAvailable.SetActive(false);
             
             arrowPointsAvailable.SetActive(false);
             PointsAvailableLabel.text = string.Empty;

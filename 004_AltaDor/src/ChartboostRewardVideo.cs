@@ -30,4 +30,9 @@ public class ChartboostRewardVideo : MonoBehaviour
 
 		videoInterface.SetActive(false);
 	}
+
+	void OnDestroy ()
+	{
+		ChartboostSDK.Chartboost.didDisplayRewardedVideo -= onRewardedVideo;
+	}
 }

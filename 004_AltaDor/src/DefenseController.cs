@@ -78,7 +78,7 @@ public class DefenseController : MonoBehaviour
 	IEnumerator unlockNextDefenseBar(){
 		if(currentDefenseBar < SlidersDefensa.Length){
 			currentDefenseBar++;
-			AnimationCurve curva = Curves[UnityEngine.Random.Range(0, Curves.Length - 1)];
+			AnimationCurve curva = Curves[UnityEngine.Random.Range(0, Curves.Length)];
 			SlidersDefensa[currentDefenseBar].InitializeMovement(speed , curva);
 			yield return new WaitForSeconds (0.2f);	
 			currentDefensePressed = false;
@@ -143,7 +143,7 @@ public class DefenseController : MonoBehaviour
 		}
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		foreach(DefenseBar bar in SlidersDefensa)
 		{

@@ -4,7 +4,7 @@ public class DontDestroyOnLoadMusic : MonoBehaviour
 {
 	void Start () 
 	{
-		if (!FindObjectOfType<DontDestroyOnLoadMusic>().GetComponent<AudioSource>().isPlaying) 
+		if (!System.Array.Exists(FindObjectsOfType<DontDestroyOnLoadMusic>(), music => music != this && music.GetComponent<AudioSource>().isPlaying)) 
         {
 			GetComponent<AudioSource>().Play();
 			DontDestroyOnLoad (gameObject);

@@ -14,6 +14,7 @@ public class DragManager2D : MonoBehaviour {
 	Draggable2D[]	draggables;
 	Draggable2D		draggedObject;
 	bool			dragging;
+	int				dragFingerId;
 	Vector2			dragCenter = Vector2.zero;
 	
 	void Start () {
@@ -25,6 +26,7 @@ public class DragManager2D : MonoBehaviour {
 			var dragPosition = Camera.main.ScreenToWorldPoint(touch.position);
 			Vector2 dragPos = new Vector2(dragPosition.x, dragPosition.y);
 			if(dragging) { // dragging object
+				if(touch.fingerId != dragFingerId) continue;
 				if(touch.phase == TouchPhase.Ended 
 				|| touch.phase == TouchPhase.Canceled) { // stop drag
 					if(dragging) {
@@ -45,6 +47,7 @@ public class DragManager2D : MonoBehaviour {
 				}
 
 				if(touch.phase == TouchPhase.Began && dragThis) { // start drag
+					dragFingerId = touch.fingerId;
 					OnStartDrag (dragPos, dragThis);
 				}
 			}

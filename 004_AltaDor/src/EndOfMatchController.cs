@@ -259,7 +259,7 @@ public class EndOfMatchController : MonoBehaviour{
 		}
 	}
 
-    void Destroy()
+    void OnDestroy()
     {
         // Stops every sound playing in Wwise.
         AkSoundEngine.StopAll();

@@ -77,7 +77,7 @@ public class ExperienceManagerEndOfMatch : MonoBehaviour
 
     }
     
-    void Destroy()
+    void OnDestroy()
     {
         AkSoundEngine.StopAll();
     }

@@ -48,10 +48,14 @@ public class GameInitializations : MonoBehaviour{
         StartCoroutine(VersionCheck.GetVersionDataCoroutine());
         StartCoroutine(VersionCheck.GetOnlineDataCoroutine());
         StartCoroutine(WaitForInitializationsEnded());
-        // Removing before adding keeps a single subscription even if Start runs again in a
-        // reloaded scene.
+        // Removing before adding keeps a single subscription even if Start runs again; OnDestroy
+        // removes it when the scene is unloaded, so a reloaded scene's instance is the only one.
         Platform.OnReceiveMultiplayerInvitation -= OnlineInvitationDelegate;
         Platform.OnReceiveMultiplayerInvitation += OnlineInvitationDelegate;
+    }
+
+    void OnDestroy(){
+        Platform.OnReceiveMultiplayerInvitation -= OnlineInvitationDelegate;
     }
 
     private IEnumerator WaitForInitializationsEnded(){

@@ -213,7 +213,8 @@ public class GooglePlayGamesManager : MonoBehaviour
 		}
 		www.LoadImageIntoTexture(image);
 		
-		if(onFinished != null) onFinished(image);
+		if(onFinished != null && string.IsNullOrEmpty(www.error)) onFinished(image);
+		www.Dispose();
     }
 	
 	/// <summary>
@@ -240,7 +241,7 @@ public class GooglePlayGamesManager : MonoBehaviour
 	private Texture2D RoundifyTexture(int h, int w, float r, float cx, float cy, Texture2D sourceTex)
 	{
 		Color[] pix = sourceTex.GetPixels(0, 0, sourceTex.width, sourceTex.height);
-		Texture2D destTex = new Texture2D(h, w);
+		Texture2D destTex = new Texture2D(w, h);
 		
 		for(int k=0;k< (h*w); k++)
 		{

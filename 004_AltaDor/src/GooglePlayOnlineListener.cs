@@ -312,6 +312,7 @@ public class GooglePlayOnlineListener : RealTimeMultiplayerListener
 		default:
 			Debug.Log("Unknown Scene loaded");
 			Debug.Log("Destroying Online Listener");
+			messageTimer.Stop();
 			sInstance = null;
 			break;
 		}

@@ -244,6 +244,7 @@ public class GooglePlayPlatformManager : RealTimeMultiplayerListener, IPlatform
             webImageLoader.LoadImageIntoTexture(userAvatar);
             avatarLoadedCallback(userAvatar);
 
+            webImageLoader.Dispose();
             webImageLoader = null;
             Platform.Instance.OnUpdate -= UpdateLoadAvatar;
         }
@@ -254,6 +255,7 @@ public class GooglePlayPlatformManager : RealTimeMultiplayerListener, IPlatform
         if (!userIsLogged)
         {
             Log.Error("PlatformTools [GooglePlay]: Can't write save files if user is not logged in");
+            if (callback != null) callback(false);
             return;
         }
 
@@ -304,6 +306,7 @@ public class GooglePlayPlatformManager : RealTimeMultiplayerListener, IPlatform
         if (!userIsLogged)
         {
             Log.Error("PlatformTools [GooglePlay]: Can't read save files if user is not logged in");
+            callback(false, new byte[0]);
             return;
         }
 

@@ -151,7 +151,8 @@ public class Grid : MonoBehaviour
     /// </summary>
     public IEnumerator FlashCombo(int position)
     {
-        var tile = GObyPosition(position).GetComponent<Tile>();
+        var tileObject = GObyPosition(position);
+        var tile = tileObject != null ? tileObject.GetComponent<Tile>() : null;
         if (tile != null)
         {
             tile.ShowCombo();

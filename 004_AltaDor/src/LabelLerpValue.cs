@@ -41,7 +41,7 @@ public class LabelLerpValue : MonoBehaviour
 		currentValue = from;
 		while(currentValue != to)
 		{
-			currentValue += delta;
+			currentValue = delta > 0 ? Mathf.Min(currentValue + delta, to) : Mathf.Max(currentValue + delta, to);
 			label.text = currentValue.ToString();
 			yield return new WaitForSeconds(deltaTime);
 		}

@@ -1286,8 +1286,8 @@ public class MatchControllerFunctions : MonoBehaviour
 		{
 			characterPlayer.RealLevel ++;
 
-			if (characterPlayer.RealLevel == 29) {
-				exp = expLevel - characterPlayer.Experience;
+			if (characterPlayer.RealLevel == 30) {
+				exp = expLevel - (characterPlayer.Experience - exp);
 				characterPlayer.Experience = 0;
 			} else {
 				characterPlayer.Experience = characterPlayer.Experience - expLevel;

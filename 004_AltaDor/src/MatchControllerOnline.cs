@@ -209,8 +209,9 @@ public class MatchControllerOnline : MonoBehaviour {
         Log.Debug("Destroying MatchControllerOnline");
     }
 
-    public void OnApplicationPause()
+    public void OnApplicationPause(bool paused)
     {
-        PlayerLeaveMatch();
+        if (paused && !matchEnded)
+            PlayerLeaveMatch();
     }    
 }

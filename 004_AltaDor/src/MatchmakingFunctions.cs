@@ -175,7 +175,7 @@ public class MatchmakingFunctions : MonoBehaviour
 		FightSprite.SetActive(true);
 		if(FindObjectOfType<DontDestroyOnLoadMusic>() != null)
 		{
-			Destroy(FindObjectOfType<DontDestroyOnLoadMusic>());
+			Destroy(FindObjectOfType<DontDestroyOnLoadMusic>().gameObject);
 		}
 		yield return new WaitForSeconds(1);
 		

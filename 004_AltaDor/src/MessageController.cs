@@ -21,7 +21,7 @@ public class MessageController : MonoBehaviour
 		}
 	}
 
-	void Destroy() {
+	void OnDestroy() {
 		foreach(var message in Messages)
 		{
 			message.onClick -= OnClick;

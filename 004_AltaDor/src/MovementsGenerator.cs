@@ -169,7 +169,7 @@ public class MovementsGenerator : MonoBehaviour
 
 			int i;
 			
-			i = _rand.Next(0,_variables.availableIndex.Count - 1);
+			i = _variables.availableIndex[_rand.Next(0,_variables.availableIndex.Count)];
 			if(CheckPositionAndOffSets(i,_variables.packPrimary))
 			{
 				PlacePack(i,_variables.packPrimary,_variables.movementPrimary);
@@ -177,14 +177,14 @@ public class MovementsGenerator : MonoBehaviour
 
 			}
 
-			i = _rand.Next(0,_variables.availableIndex.Count - 1);
+			i = _variables.availableIndex[_rand.Next(0,_variables.availableIndex.Count)];
 			if(CheckPositionAndOffSets(i,_variables.packSecondary))
 			{
 				PlacePack(i,_variables.packSecondary,_variables.movementSecondary);
 				secondaryPlaced = true;
 			}
 
-			i = _rand.Next(0,_variables.availableIndex.Count -1);
+			i = _variables.availableIndex[_rand.Next(0,_variables.availableIndex.Count)];
 			if(CheckPositionAndOffSets(i,_variables.packSpecial))
 			{
 				PlacePack(i,_variables.packSpecial,_variables.movementSpecial);

@@ -99,7 +99,7 @@ public class MultiplayerOnlineListener : MonoBehaviour, IMultiplayerListener
         Log.Debug("Calling destroy on Multiplayer online listener");
         if (s_instance != null)
         {
-            Destroy(s_instance);
+            Destroy(s_instance.gameObject);
             return;
         }
     }

@@ -42,7 +42,7 @@ public class RandomLinesController : MonoBehaviour
 				go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, 0);
 				go.GetComponent<Rigidbody2D>().velocity = -Vector2.up * 10;
 			}
-			go.GetComponent<SpriteRenderer>().material.color = new Color(1f,1f,1f,0.6f);
+			go.GetComponent<SpriteRenderer>().color = new Color(1f,1f,1f,0.6f);
 			Destroy(go, 3);
 		}
 	}

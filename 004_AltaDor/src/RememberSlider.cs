@@ -19,7 +19,7 @@ public class RememberSlider : MonoBehaviour {
 
     IEnumerator ReduceRadialSlider()
     {
-        for (int i = 0; i < secondsToWait + 1; i++)
+        for (int i = 0; i < secondsToWait; i++)
         {                
             float tparam = 0f;
             while (rememberSprite.fillAmount >= 0.01f)

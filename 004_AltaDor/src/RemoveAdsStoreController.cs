@@ -19,6 +19,11 @@ public class RemoveAdsStoreController : MonoBehaviour {
 		PlatformIAPManager.Instance.OnPurchaseCompleted += OnPurchaseCompleted;
 		PlatformIAPManager.Instance.OnPurchaseFailed += OnPurchaseFailed;
 	}
+
+	void OnDestroy () {
+		PlatformIAPManager.Instance.OnPurchaseCompleted -= OnPurchaseCompleted;
+		PlatformIAPManager.Instance.OnPurchaseFailed -= OnPurchaseFailed;
+	}
 	
 	public void buy(){
 		LoadingPanel.SetActive (true);

@@ -25,6 +25,9 @@ public class ShakeEffect : MonoBehaviour
 
 	public void StopShaking()
 	{
+		if(shaking)
+			gameObject.transform.position = startPosition;
+		shaking = false;
 		enabled = false;
 	}
 

@@ -29,6 +29,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 		} else{
 			//Singleton was already created
 			Debug.LogWarning("Singleton for class " + typeof(T).ToString() + " already created. Destroying " + name);
+			Destroy(gameObject);
 		}
 	}
 

@@ -123,7 +123,7 @@ public class UserInputManager : MonoBehaviour
 				first = inputs[i];
 		}
 
-		for (int i = 1; i < inputs.Count; i++)
+		for (int i = 0; i < inputs.Count; i++)
 		{
 			if (first.lastKeyInputTime < inputs[i].lastKeyInputTime)
 				first = inputs[i];

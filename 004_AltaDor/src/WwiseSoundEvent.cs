@@ -30,6 +30,8 @@ public class WwiseSoundEvent : MonoBehaviour {
     public float delay;
     
     public bool useOldStart = true;
+
+    private uint playingID;
 	// Use this for initialization
 	void Start ()
 	{
@@ -95,7 +97,7 @@ public class WwiseSoundEvent : MonoBehaviour {
         }
         else
         {
-            AkSoundEngine.PostEvent(eventName, gameObject);
+            playingID = AkSoundEngine.PostEvent(eventName, gameObject);
         }
     }
 
@@ -120,9 +122,10 @@ public class WwiseSoundEvent : MonoBehaviour {
                 soundEvent.enabled = false;
             }
         }
-        else
+        else if (playingID != 0)
         {
-            AkSoundEngine.PostEvent(eventName, gameObject);
+            AkSoundEngine.StopPlayingID(playingID);
+            playingID = 0;
         }
     }
 

@@ -110,8 +110,12 @@ public class InputAndHelpersTests : EngineTest
         onRequest.LaunchEventInstantly();
         UnityEngine.Object.Destroy(onDestroy.gameObject);
         EngineLoop.Frame();
-        // A String event's stop posts its name again, then OnDestroy launches it.
-        Assert.Equal(new[] { "PostEvent Play_Click on Click", "PostEvent Play_Crash on Crash", "PostEvent Play_Crash on Crash" }, Wwise());
+        // A String event that has not played has nothing to stop; OnDestroy launches it.
+        Assert.Equal(new[] { "PostEvent Play_Click on Click", "PostEvent Play_Crash on Crash" }, Wwise());
+        // A playing String event is stopped when its object goes, not posted again.
+        UnityEngine.Object.Destroy(onRequest.gameObject);
+        EngineLoop.Frame();
+        Assert.Equal(new[] { "StopPlayingID" }, Wwise().Select(l => Regex.Replace(l, " \\d+$", "")));
     }
 
     [Fact]
@@ -406,6 +410,24 @@ public class InputAndHelpersTests : EngineTest
         variables.totalDamage = 10;
         alerter.AlertOpponentHitOrDeath(AnimationAlerter.HitType.Hit1);
         Assert.Equal("dead1", villainAnim.currentState);
+    }
+
+    [Fact]
+    public void AFightersAnimationSpeedVariesAboutThreeSecondsAfterItsSceneStarts()
+    {
+        Animator hero = null;
+        EngineLoop.RegisterScene("Anims", () =>
+        {
+            GameObject pivot1 = Build.Obj("Pivot1"), pivot2 = Build.Obj("Pivot2");
+            Build.Add<OpponentRef>(pivot1, r => r.gameFighterOpponetPivot = pivot2);
+            hero = Build.Obj<Animator>("Hero", pivot1);
+            Build.Add<AnimationAlerter>(hero.gameObject);
+        });
+        EngineLoop.Run(2);
+        Application.LoadLevel("Anims");
+        EngineLoop.Run(3);
+        hero.GetComponent<AnimationAlerter>().ChangeSpeed();
+        Assert.NotEqual(1f, hero.speed);
     }
 
     [Fact]

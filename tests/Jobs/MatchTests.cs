@@ -67,7 +67,11 @@ public class MatchTests : EngineTest
         Selected("Offline");
         PlayerPrefs.SetInt("Round", 2);
         StartGame("SearchingMatch");
+        // The menu's music, kept from the menu, goes when the match starts.
+        GameObject music = Build.Obj<AudioSource>("Music").gameObject;
+        Build.Add<DontDestroyOnLoadMusic>(music);
         Game.Run("wait 0.5");
+        Assert.True(music.GetComponent<AudioSource>().isPlaying);
 
         Type enemy = PuppyPlayerPrefs.Deserialize<Type>("EnemyCharacterType");
         Assert.Equal("Round 3", Text("Round"));
@@ -80,6 +84,7 @@ public class MatchTests : EngineTest
         Assert.True(Shown(Ui + "PanelCentral/EnemyPivot/" + enemy + "(Clone)"));
         Game.Run("wait 3");
         Assert.Equal("Game", EngineLoop.LoadedScene);
+        Assert.True(music == null);
     }
 
     [Theory]
@@ -203,6 +208,26 @@ public class MatchTests : EngineTest
     }
 
     [Fact]
+    public void ALabelLerpWithAFractionalStepStopsAtItsTargetAndFinishes()
+    {
+        LabelLerpValue lerp = null;
+        bool finished = false;
+        EngineLoop.Build(() => lerp = Build.Obj<LabelLerpValue>("Lerp", null, l =>
+        {
+            l.to = 1;
+            l.delta = 0.3f;
+            l.deltaTime = 0.1f;
+            l.label = Build.Label(l.gameObject, "Value");
+        }));
+        lerp.onLabelLerpFinished += () => finished = true;
+        EngineLoop.Frame();
+        lerp.StartLerp();
+        EngineLoop.Run(1);
+        Assert.True(finished);
+        Assert.Equal("1", lerp.label.text);
+    }
+
+    [Fact]
     public void StoryWinStoresRewardsWritesTheSaveAndShowsEndOfMatch()
     {
         StartGame("Intro");
@@ -284,8 +309,8 @@ public class MatchTests : EngineTest
     [InlineData(true, 1, 10, 1, 2, 2, 20)]
     [InlineData(false, 1, 0, 3, 1, 10, 10)]
     [InlineData(true, 3, 0, 5, 3, 26, 26)]
-    [InlineData(true, 28, 3040, 28, 29, 0, -8)]
-    [InlineData(true, 29, 3243, 29, 30, 15, 20)]
+    [InlineData(true, 28, 3040, 28, 29, 8, 20)]
+    [InlineData(true, 29, 3243, 29, 30, 0, 5)]
     [InlineData(true, 30, 15, 30, 30, 0, 0)]
     public void ExperienceRaisesTheLevelUpToThirty(bool win, int level, int experience, int enemyLevel, int newLevel, int newExperience, int gained)
     {

@@ -294,6 +294,9 @@ public class OnlineTests : EngineTest
 
         bob.Data(Attack("attack1||||2|0|0"));
         Assert.True(Until(() => PlayerPrefs.HasKey("XpGainedLastCombat"), 10));
+        // Leaving the app and coming back after the match has ended starts no second end.
+        EngineLoop.Pause(true);
+        EngineLoop.Pause(false);
         bob.Data(Bytes(1, 7));
         Assert.True(Until(() => EngineLoop.LoadedScene == "EndOfMatch", 15));
         Assert.Equal("Lose", PlayerPrefs.GetString("Match_Result"));
@@ -345,6 +348,21 @@ public class OnlineTests : EngineTest
         Assert.Equal("Online", PlayerPrefs.GetString("Mode"));
         Click(Ui + "SelectCharacter/ConfirmButton");
         bob.Next("room");
+    }
+
+    [Fact]
+    public void AnInvitationAfterTheMenuIsReloadedIsAskedOnce()
+    {
+        SignedIn();
+        Game.Load("CharacterSelector");
+        Game.Load("Intro");
+        EngineLoop.Frame();
+        using var bob = new Peer("Bob");
+        RelayKnows("Alice");
+        bob.Send("invite", "4", Base64("Alice"));
+        Assert.True(Until(() => GameObject.Find(Notice + "Text") != null, 5));
+        EngineLoop.Run(0.5f);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<NotificationManager>());
     }
 
     [Fact]

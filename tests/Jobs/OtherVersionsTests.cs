@@ -51,6 +51,14 @@ public class OtherVersionsTests : EngineTest
         Tools.ReadSaveGame("slot", (ok, data) => read = ok ? data : null);
         Assert.Equal(new byte[] { 7, 8 }, read);
         Assert.Equal(120, PlayerPrefs.GetFloat("PlayTimeTotalSecsPlayer"));
+
+        // The manager Android builds get by default (Play Games): a read while nobody is logged in reports its failure.
+        ForgetPlatformTools();
+        new GameObject("PlayGamesTools").AddComponent<PlatformToolsManager>().SaveGameEnabled = true;
+        EngineLoop.Frame();
+        bool? cloudRead = null;
+        Tools.ReadSaveGame("slot", (ok, data) => cloudRead = ok);
+        Assert.False(cloudRead);
     }
 
     class Recorder : StatisticsInterface
@@ -100,6 +108,11 @@ public class OtherVersionsTests : EngineTest
         StatisticsManager.Instance.EndTimedEvent("Match", new Dictionary<string, string>());
         EngineLoop.Pause(true);
         Assert.Equal(new[] { "Match+", "end Match", "stop" }, recorder.Calls);
+        // A second manager (a reloaded scene's) goes; the first stays the only one.
+        StatisticsManager duplicate = new GameObject("StatisticsManager").AddComponent<StatisticsManager>();
+        EngineLoop.Frame();
+        Assert.True(duplicate == null);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<StatisticsManager>());
 
         ScoresManager.Instance.AddScoreImplementation(new DefaultLeaderboards("key"));
         ScoresManager.Instance.SendHighscore("survival", 1200);

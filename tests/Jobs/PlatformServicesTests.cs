@@ -144,6 +144,13 @@ public class PlatformServicesTests : EngineTest
         Assert.Equal(17, StoreVirtualizer.getTeeth());
         Assert.Equal("wins=1", PlayerPrefs.GetString("GlobalStatistics"));
         Assert.False(File.Exists(Path.Combine(Settings.DataFolder, SaveFile)));
+
+        // Logged out, with no local file, the read reports its failure.
+        bool? read = null;
+        Platform.OnSaveDataRead += (file, ok, data) => read = ok;
+        Platform.MainUser.Logout();
+        SaveGameFunctions.LoadPlayerPrefsFromCloud();
+        Assert.False(read);
     }
 
     [Fact]

@@ -49,6 +49,8 @@ public class StoreAndAdsTests : EngineTest
         PlayerPrefs.SetInt("showAds", 0);
         ads.ShowInterstitial();
         Assert.Equal(2, ended.Count);
+        // One that nobody listens to ends as quietly.
+        new GameObject("Ads2").AddComponent<AdsController>().ShowInterstitial();
     }
 
     [Fact]
@@ -56,11 +58,17 @@ public class StoreAndAdsTests : EngineTest
     {
         var ended = new List<string>();
         AdsController ads = Ads(ended);
+        ads.onInterstitialFailedToLoad();
         ads.onInterstitialLoaded();
         ads.onInterstitialShown();
         Assert.Empty(ended);
         ads.onInterstitialClosed();
         Assert.Single(ended);
+        // A clicked one ends once, at the click.
+        ads.onInterstitialShown();
+        ads.onInterstitialClicked();
+        ads.onInterstitialClosed();
+        Assert.Equal(2, ended.Count);
     }
 
     [Fact]
@@ -101,6 +109,14 @@ public class StoreAndAdsTests : EngineTest
         var shown = (Action<CBLocation>)typeof(Chartboost).GetField("didDisplayRewardedVideo", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
         shown(CBLocation.Default);
         Assert.Equal(100, VirtualCurrencyStorage.GetBalance(StoreAssets.BISON_DOLAR));
+
+        // Back in the menu later: only the store on screen rewards the next video.
+        Host.Game.Load("Intro");
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("UI Root/Camera/LoadingPanel") == null, 5));
+        Game.Run("click UI Root/Camera/TeethCounter");
+        shown = (Action<CBLocation>)typeof(Chartboost).GetField("didDisplayRewardedVideo", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        shown(CBLocation.Default);
+        Assert.Equal(200, VirtualCurrencyStorage.GetBalance(StoreAssets.BISON_DOLAR));
     }
 
     [Fact]

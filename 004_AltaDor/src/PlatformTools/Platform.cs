@@ -80,7 +80,17 @@ namespace PlatformTools
                 Log.Debug("PlatformTools: Initializing Platform class");
 
                 if (CurrentPlatform != Platforms.Custom) {
+#if UNITY_EDITOR
+                    CurrentPlatform = EditorPlatform;
+#elif UNITY_IOS
+                    CurrentPlatform = IosPlatform;
+#elif UNITY_WSA
+                    CurrentPlatform = WindowsMetroPlatform;
+#elif UNITY_STANDALONE
+                    CurrentPlatform = StandalonePlatform;
+#else
                     CurrentPlatform = AndroidPlatform;
+#endif
                 }
 
                 setPlatformManager(CurrentPlatform);

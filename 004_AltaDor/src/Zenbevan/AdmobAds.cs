@@ -14,6 +14,8 @@ namespace Zenbevan
 
             if(Application.platform == RuntimePlatform.Android)
                 platformImpl = new AdmobAndroid(this);
+            else if(Application.platform == RuntimePlatform.IPhonePlayer)
+                platformImpl = new AdmobIOS(this);
             else
                 platformImpl = new AdmobDummy(this);
 

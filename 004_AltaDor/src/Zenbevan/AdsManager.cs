@@ -39,6 +39,12 @@ namespace Zenbevan
         
         public void Awake()
         {
+            if (instance != null && instance != this)
+            {
+                Destroy(gameObject);
+                return;
+            }
+            instance = this;
             DontDestroyOnLoad(gameObject);
             OnAwake();
         }
@@ -83,6 +89,8 @@ namespace Zenbevan
         {
 			if(AdsEnabled)
             	mInstance.ShowVideo();
+            else
+                HandleVideoClose();
         }
 
         public void HandleInterstitialClose()

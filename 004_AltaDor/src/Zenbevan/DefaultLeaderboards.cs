@@ -10,6 +10,8 @@ namespace Zenbevan
         {
             if(Application.platform == RuntimePlatform.Android)
                 platformImpl = new LeaderboardsAndroid();
+            else if(Application.platform == RuntimePlatform.IPhonePlayer)
+                platformImpl = new LeaderboardsIOS();
             else
                 platformImpl = new LeaderboardsDummy();
 
@@ -81,8 +83,8 @@ namespace Zenbevan
 				AndroidJNIHelper.debug = false;
 				
 				using(AndroidJavaClass jc = new AndroidJavaClass("com.belledor.zenbevan.UnityLeaderboard.LeaderboardImpl"))
+				using(AndroidJavaObject activity = jc.CallStatic<AndroidJavaObject>("GetInstance"))
 				{
-					AndroidJavaObject activity = jc.CallStatic<AndroidJavaObject>("GetInstance");
 					activity.Call("SendHighscore", leaderboardId, score);
 				}
 			}
@@ -99,8 +101,8 @@ namespace Zenbevan
 				AndroidJNIHelper.debug = false;
 				
 				using(AndroidJavaClass jc = new AndroidJavaClass("com.belledor.zenbevan.UnityLeaderboard.LeaderboardImpl"))
+				using(AndroidJavaObject activity = jc.CallStatic<AndroidJavaObject>("GetInstance"))
 				{
-					AndroidJavaObject activity = jc.CallStatic<AndroidJavaObject>("GetInstance");
 					activity.Call("UnlockAchievement", achievementId);
 				}
 			}
@@ -117,8 +119,8 @@ namespace Zenbevan
 				AndroidJNIHelper.debug = false;
 				
 				using(AndroidJavaClass jc = new AndroidJavaClass("com.belledor.zenbevan.UnityLeaderboard.LeaderboardImpl"))
+				using(AndroidJavaObject activity = jc.CallStatic<AndroidJavaObject>("GetInstance"))
 				{
-					AndroidJavaObject activity = jc.CallStatic<AndroidJavaObject>("GetInstance");
 					activity.Call("ShowLeaderboards");
 				}
 			}
@@ -135,9 +137,9 @@ namespace Zenbevan
                 AndroidJNIHelper.debug = false;
 
                 using (AndroidJavaClass jc = new AndroidJavaClass("com.belledor.zenbevan.UnityLeaderboard.LeaderboardImpl"))
+                using (AndroidJavaObject activity = jc.CallStatic<AndroidJavaObject>("GetInstance"))
                 {
-                    AndroidJavaObject activity = jc.CallStatic<AndroidJavaObject>("GetInstance");
-                    activity.Call("Configure");
+                    activity.Call("Configure", key);
                 }
             }
             else

@@ -10,6 +10,9 @@ namespace Zenbevan {
 			if(Application.platform == RuntimePlatform.Android) {
 				platformImpl = new FlurryAndroid();
 			}
+			else if(Application.platform == RuntimePlatform.IPhonePlayer) {
+				platformImpl = new FlurryIOS();
+			}
 			else {
 				platformImpl = new FlurryDummy ();
 			}

@@ -45,8 +45,8 @@ namespace Zenbevan {
 		public override void TrackEvent (string name, bool timed) {
 			if(Application.platform == RuntimePlatform.Android) {
 				AndroidJNIHelper.debug = false;
-				using(AndroidJavaClass jc = new AndroidJavaClass("com.belledor.zenbevan.UnityFlurry.FlurryImpl")) {
-					AndroidJavaObject instance = jc.CallStatic<AndroidJavaObject>("GetInstance");
+				using(AndroidJavaClass jc = new AndroidJavaClass("com.belledor.zenbevan.UnityFlurry.FlurryImpl"))
+				using(AndroidJavaObject instance = jc.CallStatic<AndroidJavaObject>("GetInstance")) {
 					instance.Call ("TrackEvent", name, timed);
 				}
 			}
@@ -58,8 +58,8 @@ namespace Zenbevan {
 		public override void TrackEvent (string name, Dictionary<string, string> parameters, bool timed) {
 			if(Application.platform == RuntimePlatform.Android) {
 				AndroidJNIHelper.debug = false;
-				using(AndroidJavaClass jc = new AndroidJavaClass("com.belledor.zenbevan.UnityFlurry.FlurryImpl")) {
-					AndroidJavaObject instance = jc.CallStatic<AndroidJavaObject>("GetInstance");
+				using(AndroidJavaClass jc = new AndroidJavaClass("com.belledor.zenbevan.UnityFlurry.FlurryImpl"))
+				using(AndroidJavaObject instance = jc.CallStatic<AndroidJavaObject>("GetInstance")) {
 					instance.Call ("TrackEvent", name, AndroidHelper.ConvertDictionaryToJava(parameters), timed);
 				}
 			}
@@ -71,8 +71,8 @@ namespace Zenbevan {
 		public override void EndTimedEvent (string name, Dictionary<string, string> parameters) {
 			if(Application.platform == RuntimePlatform.Android) {
 				AndroidJNIHelper.debug = false;
-				using(AndroidJavaClass jc = new AndroidJavaClass("com.belledor.zenbevan.UnityFlurry.FlurryImpl")) {
-					AndroidJavaObject instance = jc.CallStatic<AndroidJavaObject>("GetInstance");
+				using(AndroidJavaClass jc = new AndroidJavaClass("com.belledor.zenbevan.UnityFlurry.FlurryImpl"))
+				using(AndroidJavaObject instance = jc.CallStatic<AndroidJavaObject>("GetInstance")) {
 					instance.Call ("EndTimedEvent", name, AndroidHelper.ConvertDictionaryToJava(parameters));
 				}
 			}

@@ -10,6 +10,9 @@ namespace Zenbevan {
 			if(Application.platform == RuntimePlatform.Android) {
 				platformImpl = new AnalyticsAndroid();
 			}
+			else if(Application.platform == RuntimePlatform.IPhonePlayer) {
+				platformImpl = new AnalyticsIOS();
+			}
 			else {
 				platformImpl = new AnalyticsDummy ();
 			}

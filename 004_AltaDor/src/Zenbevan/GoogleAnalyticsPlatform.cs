@@ -21,8 +21,8 @@ namespace Zenbevan {
 		public override void TrackEvent (string name) {
 			if(Application.platform == RuntimePlatform.Android) {
 				AndroidJNIHelper.debug = false;
-				using(AndroidJavaClass jc = new AndroidJavaClass("com.belledor.zenbevan.UnityAnalytics.AnalyticsImpl")) {
-					AndroidJavaObject instance = jc.CallStatic<AndroidJavaObject>("GetInstance");
+				using(AndroidJavaClass jc = new AndroidJavaClass("com.belledor.zenbevan.UnityAnalytics.AnalyticsImpl"))
+				using(AndroidJavaObject instance = jc.CallStatic<AndroidJavaObject>("GetInstance")) {
 					instance.Call ("TrackEvent", name);
 				}
 			}

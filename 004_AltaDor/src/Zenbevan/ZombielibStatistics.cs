@@ -10,6 +10,9 @@ namespace Zenbevan {
 			if(Application.platform == RuntimePlatform.Android) {
 				platformImpl = new ZombielibAndroid();
 			}
+			else if(Application.platform == RuntimePlatform.IPhonePlayer) {
+				platformImpl = new ZombielibIOS();
+			}
 			else {
 				platformImpl = new ZombielibDummy ();
 			}

@@ -1,3 +1,4 @@
+#if GOOGLEPLAY
 /*
  * Keeps a local array of achievement records, indexed by the Achievements enum value, in step with
  * Play Games. Initialize fills the array from AchievementData and subscribes to login, so
@@ -115,3 +116,4 @@ namespace AltaDor.Platform
 		}
 	}
 }
+#endif

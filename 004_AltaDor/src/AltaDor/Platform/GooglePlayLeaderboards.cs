@@ -1,3 +1,4 @@
+#if GOOGLEPLAY
 /*
  * Forwards leaderboard display and score reports to Play Games, each guarded by a login check that
  * logs a warning instead. Leaderboards enum values index LeaderboardsData.LeaderboardsId, so that
@@ -43,3 +44,4 @@ namespace AltaDor.Platform
 		}
 	}
 }
+#endif

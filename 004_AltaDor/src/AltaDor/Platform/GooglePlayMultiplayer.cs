@@ -1,3 +1,4 @@
+#if GOOGLEPLAY
 /*
  * Bridges Play Games real-time multiplayer to the game's IMultiplayerListener. This object itself
  * is passed as the room listener for quick matches, invitation-screen matches and accepted
@@ -242,3 +243,4 @@ namespace AltaDor.Platform
 		}
 	}
 }
+#endif

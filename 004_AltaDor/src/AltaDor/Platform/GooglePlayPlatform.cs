@@ -222,6 +222,7 @@ namespace AltaDor.Platform
                 userAvatar = new Texture2D(1, 1, TextureFormat.ARGB32, true, true);
                 webImageLoader.LoadImageIntoTexture(userAvatar);
                 avatarLoadedCallback(userAvatar);
+                webImageLoader.Dispose();
                 webImageLoader = null;
                 Platform.Instance.OnUpdate -= UpdateLoadAvatar;
             }

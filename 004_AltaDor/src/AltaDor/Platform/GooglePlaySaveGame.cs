@@ -1,3 +1,4 @@
+#if GOOGLEPLAY
 /*
  * Saves game data as files under the app's persistent data path and reports each outcome through
  * the Platform save callbacks. Writes go only to the local file. A read uses the local file when
@@ -79,11 +80,12 @@ namespace AltaDor.Platform
 			{
 				Log.Warn("Local save file doesn't exist, reading from cloud");
 
-				// This return happens before any OnSaveDataRead call, so a caller waiting on that
-				// callback gets nothing when logged out.
+				// Logged out, the read fails and reports through OnSaveDataRead with an empty array.
 				if(!Platform.Base.MainUser.UserIsLogged())
 				{
 					Log.Error("Platform [GooglePlay]: Can't read save files if user is not logged in");
+					if(Platform.OnSaveDataRead != null)
+						Platform.OnSaveDataRead(filename, false, new byte[0]);
 					return;
 				}
 
@@ -153,3 +155,4 @@ namespace AltaDor.Platform
 		}
 	}
 }
+#endif

@@ -233,6 +233,7 @@ namespace AltaDor.Platform
             if (OnBeforePlatformInitialization != null)
                 OnBeforePlatformInitialization();
 
+            Base.OnPlatformInitializationCompleted -= OnPlatformInitializationCompleted;
             Base.OnPlatformInitializationCompleted += OnPlatformInitializationCompleted;
             Base.Initialize(
                 ref mSaveGamePlatform,
