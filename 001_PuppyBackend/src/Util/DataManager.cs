@@ -18,7 +18,7 @@ namespace PuppyBackend.Util
             _serializer = new SharpSerializer(false);
         }
 
-        public string Serialize(object tokens)
+        public string Serialize(object obj)
         {
             var stream = new MemoryStream();
 
@@ -27,7 +27,7 @@ namespace PuppyBackend.Util
                 _serializer = new SharpSerializer();
             }
 
-            _serializer.Serialize(tokens, stream);
+            _serializer.Serialize(obj, stream);
             stream.Position = 0;
 
             return new StreamReader(stream).ReadToEnd();
@@ -41,10 +41,10 @@ namespace PuppyBackend.Util
         /// <param name="onCompleteError">Accion a realizar en caso de error</param>
         public void GetResponseOnCallback(string data, Action<object> onCompleteSuccess = null, Action<object> onCompleteError = null)
         {
-            StartCoroutine(this.ResponseCorutine(data, dt => { if (onCompleteSuccess != null) onCompleteSuccess(dt); }, dt => { if (onCompleteError != null) onCompleteError(dt); }));
+            StartCoroutine(this.ResponseCoroutine(data, dt => { if (onCompleteSuccess != null) onCompleteSuccess(dt); }, dt => { if (onCompleteError != null) onCompleteError(dt); }));
         }
 
-        private IEnumerator ResponseCorutine(string data, Action<object> onCompleteSuccess, Action<object> onCompleteError)
+        private IEnumerator ResponseCoroutine(string data, Action<object> onCompleteSuccess, Action<object> onCompleteError)
         {
             string serverResponse = "";
 
