@@ -161,8 +161,7 @@ namespace Zenbevan {
 		/// <param name="keyValueSeparator">Separator that splits the key from the value.</param>
 		/// <param name="entrySeparator">Separator used between dictionary entries.</param>
 		private string DictionaryToString (Dictionary<string, string> src, string keyValueSeparator, string entrySeparator) {
-			string dictString = string.Join (entrySeparator, src.Select(x => x.Key + keyValueSeparator + x.Value).ToArray());
-			return dictString;
+			return string.Join (entrySeparator, src.Select(x => x.Key + keyValueSeparator + x.Value).ToArray());
 		}
 	}
 }

@@ -4,7 +4,7 @@ namespace Zenbevan {
 	public class GoogleAnalytics : StatisticsInterface {
 		AnalyticsBase platformImpl;
 
-		string flurryId = string.Empty;
+		string analyticsId = string.Empty;
 
 		public GoogleAnalytics(string key) {
 			if(Application.platform == RuntimePlatform.Android) {
@@ -16,7 +16,7 @@ namespace Zenbevan {
 			else {
 				platformImpl = new AnalyticsDummy ();
 			}
-			flurryId = key;
+			analyticsId = key;
 			Configure ();
 		}
 		
@@ -38,7 +38,7 @@ namespace Zenbevan {
 		}
 		
 		public void Configure () {
-			platformImpl.Configure (flurryId);
+			platformImpl.Configure (analyticsId);
 		}
 	}
 }
