@@ -36,8 +36,7 @@ public class ComboRetrieverXML : MonoBehaviour {
         // returns 0 and the index throws.
         var randomPosition = opotunityGenerator.Next(0, allOfSize.Count);
         var positions = allOfSize[randomPosition].Positions;
-        Pack p = new Pack(positions);
-        return p;
+        return new Pack(positions);
     }
 
     private List<ComboXml> GetAllCombosOfSize(float size)

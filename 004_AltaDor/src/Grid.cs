@@ -44,8 +44,7 @@ public class Grid : MonoBehaviour
         var tile = tilePrefab;
         tile.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(_startx + y * _tileLengthx, _starty + x * _tileLengthy, 0));
         tile.GetComponent<Tile>().Position = position;
-        var temp = Instantiate(tile);
-        return temp;
+        return Instantiate(tile);
     }
 
     internal void ShowBattleMatch()
@@ -74,8 +73,8 @@ public class Grid : MonoBehaviour
     {
         for (int i = 0; i < 25; i++)
         {
-            GameObject time = PlaceTileBattleGrid(i);
-            time.name += i.ToString();
+            GameObject tile = PlaceTileBattleGrid(i);
+            tile.name += i.ToString();
         }
 
         // Tiles are sized first, then laid out into cells; PlaceTileBattleGrid left each one at

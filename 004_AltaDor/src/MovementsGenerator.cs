@@ -44,8 +44,8 @@ public class MovementsGenerator : MonoBehaviour
 
 	private void GetNewComboPacks()
 	{
-		var deserialization = PuppyPlayerPrefs.Deserialize<CharacterTypeToPrefab.CharacterType>("PlayerCharacterType");
-		Character character = _typeToPrefab.GetCharacterPrefab(deserialization).GetComponent<Character>();
+		var characterType = PuppyPlayerPrefs.Deserialize<CharacterTypeToPrefab.CharacterType>("PlayerCharacterType");
+		Character character = _typeToPrefab.GetCharacterPrefab(characterType).GetComponent<Character>();
 
 		_variables.pointsPrimary = character.pointsPrimary;
 		_variables.pointsSecondary = character.pointsSecondary;
@@ -92,17 +92,17 @@ public class MovementsGenerator : MonoBehaviour
 		adds.Add(new [] {0, -1});
 		
 		
-		var adds2 = new [] {4,5,6,1,-4,-5,-6,-1};
+		var positionAdds = new [] {4,5,6,1,-4,-5,-6,-1};
 		
 		int i = 0; 
 		foreach (int[] pair in adds)
 		{
 			if(IsInsideTheGrid(normalizedY, normalized, pair[0], pair[1])) //si está dentro del Grid
 			{
-				int a = IsAvailable(position, adds2[i]); //si está disponible
-				if(a != -1) 
+				int adyacent = IsAvailable(position, positionAdds[i]); //si está disponible
+				if(adyacent != -1) 
 				{
-					adyacents.Add(a);
+					adyacents.Add(adyacent);
 				}
 			}
 			i++;
@@ -256,7 +256,7 @@ public class MovementsGenerator : MonoBehaviour
 
 	private void PlacePack(int position, Pack pack, IList<int> movement)
 	{
-		pack.Mr_pivot = position;
+		pack.Pivot = position;
 		_variables.availableIndex.Remove(position);
 		movement.Add(position);
 		

@@ -47,7 +47,7 @@ public class ShowAttacks : MonoBehaviour
         List<Tile> _combo = new List<Tile>();   
         for (int k = 0; k < MAX_TILES; k++)
         {
-            Tile go = (Tile)Instantiate(tile, Vector3.zero, Quaternion.identity);
+            Tile go = Instantiate(tile, Vector3.zero, Quaternion.identity);
 
             if (movement.Contains(k))
             {

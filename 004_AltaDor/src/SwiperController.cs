@@ -58,7 +58,7 @@ public class SwiperController : MonoBehaviour {
 
     void MobileTouchSwipe()
     {
-        int waitFrame = 0;
+        int fingerNumber = 0;
         if (!selectCharacter.selectedFinished)
         {
             foreach (Touch t in Input.touches)
@@ -71,8 +71,8 @@ public class SwiperController : MonoBehaviour {
                 if(t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled && !swipeEnded)
                 {
                     swipeEnded = true;
-                    waitFrame++;
-                    if(waitFrame == 1 && t.phase == TouchPhase.Moved || t.phase == TouchPhase.Ended)
+                    fingerNumber++;
+                    if(fingerNumber == 1 && t.phase == TouchPhase.Moved || t.phase == TouchPhase.Ended)
                     {
                         Vector2 finalTouch = t.position;
                         EvaluateSpeed(initTouchPos, finalTouch);
