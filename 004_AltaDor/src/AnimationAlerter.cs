@@ -74,14 +74,14 @@ public class AnimationAlerter : MonoBehaviour
 		StopAnimator ();
 	}
 
-	public void PlayChildrenAnimation(string childName)
+	public void PlayChildrenAnimation(string animationName)
 	{
 		var childGO = gameObject.transform.GetChild (0).gameObject;
 		
 		if (childGO != null) 
 		{
 			childGO.SetActive(true);
-			StartCoroutine(childGO.GetComponent<Animator>().PlayWithOptions(childName, () => {childGO.SetActive(false);}));
+			StartCoroutine(childGO.GetComponent<Animator>().PlayWithOptions(animationName, () => {childGO.SetActive(false);}));
 		}
 	}
 

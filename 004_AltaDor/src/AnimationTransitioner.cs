@@ -37,7 +37,7 @@ public class AnimationTransitioner : MonoBehaviour
 		else
 		{
 			Log.Debug("Playing dead animation");
-			RandomDead();
+			PlayDeadAnimation();
 		}
 	}
 
@@ -63,7 +63,7 @@ public class AnimationTransitioner : MonoBehaviour
 		yield return null;
 	}
 
-	void RandomDead()
+	void PlayDeadAnimation()
 	{
 		dead = true;
 

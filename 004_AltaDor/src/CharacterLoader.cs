@@ -47,18 +47,18 @@ public class CharacterLoader : MonoBehaviour
             return chara;
         }
 
-        var character = characterSerialized.Split(',');
+        var properties = characterSerialized.Split(',');
 
-        chara.Attack = Int32.Parse(character[(int)CharacterProperty.Attack]);
-        chara.Defense = Int32.Parse(character[(int)CharacterProperty.Defense]);
-        chara.Life = Int32.Parse(character[(int)CharacterProperty.Life]);
-        chara.RealLevel = Int32.Parse(character[(int)CharacterProperty.RealLevel]);
-        chara.UpgradedLevel = Int32.Parse(character[(int)CharacterProperty.UpgradedLevel]);
-        chara.Experience = Int32.Parse(character[(int)CharacterProperty.Experience]);
-        chara.unlocked = Boolean.Parse(character[(int)CharacterProperty.unlocked]);
-        if (character.Length > 7)
+        chara.Attack = Int32.Parse(properties[(int)CharacterProperty.Attack]);
+        chara.Defense = Int32.Parse(properties[(int)CharacterProperty.Defense]);
+        chara.Life = Int32.Parse(properties[(int)CharacterProperty.Life]);
+        chara.RealLevel = Int32.Parse(properties[(int)CharacterProperty.RealLevel]);
+        chara.UpgradedLevel = Int32.Parse(properties[(int)CharacterProperty.UpgradedLevel]);
+        chara.Experience = Int32.Parse(properties[(int)CharacterProperty.Experience]);
+        chara.unlocked = Boolean.Parse(properties[(int)CharacterProperty.unlocked]);
+        if (properties.Length > 7)
         {
-            chara.SelectedSkin = Int32.Parse(character[(int)CharacterProperty.SelectedSkin]);
+            chara.SelectedSkin = Int32.Parse(properties[(int)CharacterProperty.SelectedSkin]);
         }
 
         return chara;

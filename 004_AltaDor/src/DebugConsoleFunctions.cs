@@ -13,18 +13,18 @@ public class DebugConsoleFunctions : MonoBehaviour{
         // PlayerPrefs and writes an empty save file. Any first word containing "teeth" sets the
         // teeth count to the second word.
         functionStr = functionStr.ToLower();
-        string[] holder = functionStr.Split(' ');
-        if (holder[0] == "resetaccount"){
+        string[] words = functionStr.Split(' ');
+        if (words[0] == "resetaccount"){
             StoreVirtualizer.setTeeth(0);
             PlayerPrefs.DeleteAll();
 
             AltaDor.Platform.Platform.WriteSaveGame("randomfighters.sav", new byte[0]);
         }
 
-        if (holder[0].Contains("teeth")){
+        if (words[0].Contains("teeth")){
             // A missing or non-numeric second word throws here, so the input is not cleared and
             // the panel stays open.
-            int teeth = int.Parse(holder[1]);
+            int teeth = int.Parse(words[1]);
             StoreVirtualizer.setTeeth(teeth);
         }
 

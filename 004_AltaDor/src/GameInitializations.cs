@@ -44,7 +44,7 @@ public class GameInitializations : MonoBehaviour{
             Localization.language = "English";
         }
 
-        VersionLabel.text = "v. " + 1 + "." + 4 + "." + 0;
+        VersionLabel.text = "v. " + GameConstants.CURRENT_MAYOR_VERSION + "." + GameConstants.CURRENT_MINOR_VERSION + "." + GameConstants.CURRENT_BUILD_VERSION;
         StartCoroutine(VersionCheck.GetVersionDataCoroutine());
         StartCoroutine(VersionCheck.GetOnlineDataCoroutine());
         StartCoroutine(WaitForInitializationsEnded());

@@ -46,11 +46,11 @@ public class GameModeManager : MonoBehaviour
 	}
 
 
-	private void InitializeSelectCharacter(bool mode)
+	private void InitializeSelectCharacter(bool offline)
 	{
 	    if(selectCharacterOnline != null && selectCharacterOffline != null)
         {
-            if(mode){
+            if(offline){
 		       selectCharacterOnline.enabled = false;
                CurrentSelectCharacterMode = selectCharacterOffline;
             }

@@ -27,17 +27,17 @@ public class RandomLinesController : MonoBehaviour
 			yield return new WaitForSeconds(1);
 			
 			GameObject go = null;
-			float num = UnityEngine.Random.Range(-1f, 1f);
-			if((num/0.2f)%2 < 0)
+			float coordinate = UnityEngine.Random.Range(-1f, 1f);
+			if((coordinate/0.2f)%2 < 0)
 			{
-				go = (GameObject) Instantiate(verticalSprite, new Vector3(num, -5, 1), Quaternion.identity);
+				go = (GameObject) Instantiate(verticalSprite, new Vector3(coordinate, -5, 1), Quaternion.identity);
 			    go.transform.parent = transform;
 				go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, 0);
 				go.GetComponent<Rigidbody2D>().velocity = Vector2.up * 10;
 			}
 			else
 			{
-				go= (GameObject) Instantiate(verticalSprite, new Vector3(num, 20, 1), Quaternion.identity);
+				go= (GameObject) Instantiate(verticalSprite, new Vector3(coordinate, 20, 1), Quaternion.identity);
 			    go.transform.parent = transform;
 				go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, 0);
 				go.GetComponent<Rigidbody2D>().velocity = -Vector2.up * 10;
@@ -54,17 +54,17 @@ public class RandomLinesController : MonoBehaviour
 			yield return new WaitForSeconds(0.5f);
 			
 			GameObject go = null;
-			float num = UnityEngine.Random.Range(-2f, 2f);
-			if((num/0.2f)%2 < 0)
+			float coordinate = UnityEngine.Random.Range(-2f, 2f);
+			if((coordinate/0.2f)%2 < 0)
 			{
-				go = (GameObject) Instantiate(horizontalSprite, new Vector3(-10, num, 1), Quaternion.identity);
+				go = (GameObject) Instantiate(horizontalSprite, new Vector3(-10, coordinate, 1), Quaternion.identity);
 			    go.transform.parent = transform;
 				go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, 0);
 				go.GetComponent<Rigidbody2D>().velocity = Vector2.right * 6f;
 			}
 			else
 			{
-				go = (GameObject) Instantiate(horizontalSprite, new Vector3(5, num, 1), Quaternion.identity);
+				go = (GameObject) Instantiate(horizontalSprite, new Vector3(5, coordinate, 1), Quaternion.identity);
 			    go.transform.parent = transform;
 				go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, 0);
 				go.GetComponent<Rigidbody2D>().velocity = -Vector2.right * 6f;
