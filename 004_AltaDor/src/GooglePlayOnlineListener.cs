@@ -104,7 +104,7 @@ public class GooglePlayOnlineListener : RealTimeMultiplayerListener
 		string charInfo = PlayerPrefs.GetString( Enum.GetName(typeof(CharacterTypeToPrefab.CharacterType), charType), string.Empty);
 		string[] charData = charInfo.Split(',');
 		
-		charBytes[0] = (byte)(int)charType;
+		charBytes[0] = (byte)charType;
 		charBytes[1] = Byte.Parse(charData[0]);
 		charBytes[2] = Byte.Parse(charData[1]);
 		charBytes[3] = Byte.Parse(charData[2]);

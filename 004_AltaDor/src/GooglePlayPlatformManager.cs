@@ -364,7 +364,7 @@ public class GooglePlayPlatformManager : RealTimeMultiplayerListener, IPlatform
         }
 
         Log.Debug("PlatformTools [GooglePlay]: Initializing Quick Match");
-        PlayGamesPlatform.Instance.RealTime.CreateQuickGame((uint)roomProperties.MinPlayers - 1, (uint)roomProperties.MaxPlayers - 1, roomProperties.GameMode, ExclusiveBitMask, this);
+        PlayGamesPlatform.Instance.RealTime.CreateQuickGame(roomProperties.MinPlayers - 1, roomProperties.MaxPlayers - 1, roomProperties.GameMode, ExclusiveBitMask, this);
     }
 
     public virtual void Disconnect()

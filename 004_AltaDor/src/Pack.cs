@@ -11,22 +11,22 @@ using System.Linq;
 
 public class Pack 
 {
-    public int Mr_pivot;
+    public int Pivot;
     public IList<int> Offsets;
     public Pack() { }
     public Pack(int pivot, IList<int> offsets)
     {
-        Mr_pivot = pivot;
+        Pivot = pivot;
         Offsets = offsets;
     }
 
     public Pack(IList<int> movements)
     {
         Offsets = new List<int>();
-        Mr_pivot = movements[0];
+        Pivot = movements[0];
         for (int i = 1; i < movements.Count; i++)
         {
-            Offsets.Add(movements.ElementAt(i) - Mr_pivot);
+            Offsets.Add(movements.ElementAt(i) - Pivot);
         }
         
     }
