@@ -427,7 +427,7 @@ public class MatchControllerFunctions : MonoBehaviour
 
 	public void DefenseEnded(bool success)
 	{
-		float ddb = defenseController.TotalDefenseBonus;
+		float totalDefenseBonus = defenseController.TotalDefenseBonus;
 
 		CoverTweenEnter.ResetToBeginning();
 		CoverTweenEnter.PlayForward();
@@ -447,7 +447,7 @@ public class MatchControllerFunctions : MonoBehaviour
 			EventSystem.RegisterEvent ("DefenseCompletedCount");
 
 			float defenseValue = BASE_DEFENSE_VALUE + DEFENSE_LEVEL_VALUE * gameFighterGOP1.GetComponent<Character>().Defense;
-			defenseValue *= ddb;
+			defenseValue *= totalDefenseBonus;
 			gameFighterGOP1.GetComponent<PlayerFighter>().DefenseValue = defenseValue;
 		}
 		else
@@ -812,8 +812,7 @@ public class MatchControllerFunctions : MonoBehaviour
 			freePointsUsed ++;					
 			totalDamageCaused += enemyAction.DamagePrimary;
 			hasAnyType = true;
-			var bap = BlockAttackType.Primary;
-			valuesOfBlocks.Add (bap, enemyAction.DamagePrimary); // Primary
+			valuesOfBlocks.Add (BlockAttackType.Primary, enemyAction.DamagePrimary); // Primary
 			valuesOfBlocks.Add (BlockAttackType.Any, enemyAction.DamagePrimary);
 		}
 
@@ -821,8 +820,7 @@ public class MatchControllerFunctions : MonoBehaviour
 			freePointsUsed ++;					
 			totalDamageCaused += enemyAction.DamageSecondary;
 			hasAnyType = true;
-			var bap = BlockAttackType.Secondary;
-			valuesOfBlocks.Add (bap, enemyAction.DamageSecondary); // Secondary
+			valuesOfBlocks.Add (BlockAttackType.Secondary, enemyAction.DamageSecondary); // Secondary
 			
 			if (!valuesOfBlocks.ContainsKey(BlockAttackType.Any)) {
 				valuesOfBlocks.Add (BlockAttackType.Any, enemyAction.DamageSecondary);
@@ -833,8 +831,7 @@ public class MatchControllerFunctions : MonoBehaviour
 			freePointsUsed ++;					
 			totalDamageCaused += enemyAction.DamageSpecial;
 			hasAnyType = true;
-			var bap = BlockAttackType.Special;
-			valuesOfBlocks.Add (bap, enemyAction.DamageSpecial); // Special
+			valuesOfBlocks.Add (BlockAttackType.Special, enemyAction.DamageSpecial); // Special
 			
 			if (!valuesOfBlocks.ContainsKey(BlockAttackType.Any)) {
 				valuesOfBlocks.Add (BlockAttackType.Any, enemyAction.DamageSpecial);
@@ -879,8 +876,7 @@ public class MatchControllerFunctions : MonoBehaviour
 			totalDamageCaused += variables.pointsPrimary;
 			hasAnyType = true;
 
-			var bap = BlockAttackType.Primary;
-			valuesOfBlocks.Add (bap, variables.pointsPrimary); // Primary
+			valuesOfBlocks.Add (BlockAttackType.Primary, variables.pointsPrimary); // Primary
 			valuesOfBlocks.Add (BlockAttackType.Any, variables.pointsPrimary);
 		}
 		
@@ -892,8 +888,7 @@ public class MatchControllerFunctions : MonoBehaviour
 			totalDamageCaused += variables.pointsSecondary;
 			hasAnyType = true;
 
-			var bap = BlockAttackType.Secondary;
-			valuesOfBlocks.Add (bap, variables.pointsSecondary); // Secondary
+			valuesOfBlocks.Add (BlockAttackType.Secondary, variables.pointsSecondary); // Secondary
 			
 			if (!valuesOfBlocks.ContainsKey(BlockAttackType.Any)) {
 				valuesOfBlocks.Add (BlockAttackType.Any, variables.pointsSecondary);
@@ -906,8 +901,7 @@ public class MatchControllerFunctions : MonoBehaviour
 			_damageSpecial = variables.pointsSpecial;
 			totalDamageCaused += variables.pointsSpecial;
 			hasAnyType = true;
-			var bap = BlockAttackType.Special;
-			valuesOfBlocks.Add (bap, variables.pointsSpecial); // Special
+			valuesOfBlocks.Add (BlockAttackType.Special, variables.pointsSpecial); // Special
 			
 			if (!valuesOfBlocks.ContainsKey(BlockAttackType.Any)) {
 				valuesOfBlocks.Add (BlockAttackType.Any, variables.pointsSpecial);

@@ -170,9 +170,9 @@ public class MatchMakingOffline : MonoBehaviour
 		}
 
 		//Obteniendo un random type para el siguiente combate
-		bool noEnemyFound = false;
+		bool enemyFound = false;
 
-		while (!noEnemyFound)
+		while (!enemyFound)
 		{
 			CharacterTypeToPrefab.CharacterType enemyTypeRandom = (CharacterTypeToPrefab.CharacterType)Enum.GetValues(typeof(CharacterTypeToPrefab.CharacterType)).GetValue(UnityEngine.Random.Range(0, Enum.GetValues(typeof(CharacterTypeToPrefab.CharacterType)).Length -3));
 			string enemyTypeString = enemyTypeRandom.ToString();
@@ -182,7 +182,7 @@ public class MatchMakingOffline : MonoBehaviour
 				if (historyMode && (!(enemiesWon.Contains(enemyTypeString)) && enemyTypeString != playerType) || 
 				    (!historyMode && enemyTypeRandom != enemyType))
 				{
-					noEnemyFound = true;
+					enemyFound = true;
 					return enemyTypeRandom;
 				}
 			}

@@ -73,7 +73,7 @@ public class MatchmakingFunctions : MonoBehaviour
 	private void LoadGameFighterPlayer()
 	{
 		try {
-			var type = (CharacterTypeToPrefab.CharacterType)PuppyPlayerPrefs.Deserialize<CharacterTypeToPrefab.CharacterType>("PlayerCharacterType");
+			var type = PuppyPlayerPrefs.Deserialize<CharacterTypeToPrefab.CharacterType>("PlayerCharacterType");
 			
 			gameFighterGOP1 = (GameObject)Instantiate(typeToPrefab.GetCharacterPrefab(type));
 			gameFighterGOP1.transform.parent = playerFighterPivot.transform;
